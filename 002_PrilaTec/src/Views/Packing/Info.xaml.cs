@@ -1,0 +1,23 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Xamarin.Essentials;
+
+namespace PrilaTec.Views.Packing
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class Info : ContentPage
+	{
+		public Info()
+		{
+			InitializeComponent();
+		}
+
+		private async void Button_Clicked(object sender, EventArgs e)
+        {  
+            // Returns null when the user cancels the capture; the Title only captions the camera
+            // dialog.
+            var result = await MediaPicker.CapturePhotoAsync(new MediaPickerOptions { Title = "Foto do Produto" });
+        }
+    }
+}

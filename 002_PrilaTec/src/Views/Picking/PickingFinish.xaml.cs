@@ -1,0 +1,17 @@
+using Xamarin.Forms.Xaml;
+
+namespace PrilaTec.Views.Picking
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PickingFinish : Xamarin.Forms.ContentPage
+    {
+        /// <summary>
+        /// Parameterless so XAML and the navigation container can construct it.
+        /// </summary>
+        public PickingFinish()
+        {
+            // Must run first; it builds the page, including cvData.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,15 @@
+#pragma warning disable 1591
+
+namespace Midavo.Mobile.Extensions {
+	[System.CodeDom.Compiler.GeneratedCodeAttribute ("Xamarin.Android.Build.Tasks", "13.2.0.93")]
+	public partial class Resource {
+		
+		public partial class Style {
+			
+			private Style () {
+			}
+		}
+	}
+}
+
+#pragma warning restore 1591
