@@ -9,7 +9,6 @@ using System.Runtime.CompilerServices;
 using System.Linq;
 using System.Text;
 using System.Reflection;
-using Midavo.Attributes;
 
 namespace Midavo.Extensions
 {
@@ -199,6 +198,18 @@ namespace Midavo.Extensions
         {
             action(item);
             return item;
+        }
+
+        /// <summary>
+        /// Executa a ação para cada elemento
+        /// </summary>
+        /// <typeparam name="T">Tipo do Objeto</typeparam>
+        /// <param name="items"></param>
+        /// <param name="action"></param>
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (T item in items)
+                action(item);
         }
 
         #endregion
