@@ -37,9 +37,9 @@ namespace Midavo.Extensions
             // division.
             if (Total > 0 && Current > 0)
             {
-                // The ratio is rounded to a whole percent, so Percent(200, 37) gives 19 from 18.5
-                // under the default banker's rounding.
-                return (int)Math.Round((Current / Total) * 100, 0);
+                // The ratio is rounded to a whole percent, halves away from zero, so
+                // Percent(200, 37) gives 19 from 18.5.
+                return (int)Math.Round((Current / Total) * 100, 0, MidpointRounding.AwayFromZero);
             }
             return 0;
         }
