@@ -41,6 +41,8 @@ namespace Midavo.API.Fact.Client.Entities
             WorkSheet = 109,
             OutputInternalDocument = 101,
             EntryInternalDocument = 67,
+            SaleOrder = 69,
+            DeliveryNote = 71,
         }
         /// <summary>
         /// Data do Documento
@@ -82,7 +84,7 @@ namespace Midavo.API.Fact.Client.Entities
         /// <summary>
         /// Cliente
         /// </summary>
-        public Client Customer { get; set; }
+        public Subject Customer { get; set; }
         /// <summary>
         /// Moeda
         /// </summary>

@@ -16,6 +16,11 @@ namespace Midavo.API.Fact.Client.Exceptions
             Session = 2,
             NotFound = 3,
             Connection = 4,
+            Requirement = 5,
+            ArgumentNotFound = 6,
+            ValidationException = 7,
+            DataWarning = 8,
+            Logout = 9,
         }
 
         protected string _Code;

@@ -16,10 +16,10 @@ namespace Midavo.Mobile.Extensions.Converters
             value = value ?? 0;
 
             //if it fails, let them break...
-            if (Decimal.TryParse(value.ToString(), out Decimal typeValue))
+            if (decimal.TryParse(value.ToString(), out decimal typeValue))
             {
                 //check if the rounding of the number would be longer than the max length they want
-                if (((int)Decimal.Round(typeValue, 0)).ToString().Length > decimals)
+                if (((int)decimal.Round(typeValue, 0)).ToString().Length > decimals)
                 {
                     // Example with 2: 123.4 rounds to 123, which has three digits, so it shows
                     // "99+". The minus sign counts, so -12 shows "-99".

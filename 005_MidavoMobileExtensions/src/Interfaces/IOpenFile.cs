@@ -1,4 +1,3 @@
-using Java.IO;
 using System;
 
 namespace Midavo.Mobile.Extensions.Interfaces

@@ -1,5 +1,6 @@
 using PrilaTec.Classes;
 using Midavo.API.Fact.Client.Entities;
+using Midavo.API.Fact.Client;
 using Prism.Commands;
 using Prism.Services.Dialogs;
 using System;

@@ -238,7 +238,7 @@ namespace PrilaTec.ViewModels.Picking
 
                 // Every picking that is not Pending starts out selected for sync. Pending ones
                 // must be selected by the user.
-                Items?.ForEach(i => i.Sync = i.Status != ProductionPickingStatus.Pending);
+                Items?.ForEach(i => i.Sync = i.Status != PickingStatusEnum.Pending);
             }
         }
     }
