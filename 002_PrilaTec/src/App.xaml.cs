@@ -6,22 +6,57 @@ using PrilaTec.Classes;
 using PrilaTec.Dialogs;
 using Midavo.Extensions;
 using Xamarin.Essentials;
-using Midavo.API.Fact.Client.Serializable;
 using Midavo.API.Fact.Client.Calls;
 using Midavo.API.Fact.Client.Entities;
 using System.Security.Cryptography;
-using Essential.Interfaces;
 using Prism.Services.Dialogs;
-using PrilaTec.Behaviors;
 using PrilaTec;
-using PrilaTec.Mobile.Core.Services.Navigation;
-using PrilaTec.Mobile.Core.Services.Database;
 using Xamarin.Forms.Xaml;
 using Prism.Services;
+using PrilaTec.ViewModels;
+using PrilaTec.Views;
+using Xamarin.Forms;
+
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
 
 namespace PrilaTec
 {
     public partial class App : PrismApplication
     {
+        /// <summary>
+        /// The base constructor registers the types and then calls OnInitialized.
+        /// </summary>
+        // TEMPORARY: keeps the toolkit referenced for XamlC until the feature pages that use it in code are built.
+        static readonly System.Type Toolkit = typeof(Xamarin.CommunityToolkit.Effects.TouchEffect);
+
+        public App()
+        {
+        }
+
+        protected override async void OnInitialized()
+        {
+            InitializeComponent();
+
+            await NavigationService.NavigateAsync("/nav/Startup");
+        }
+
+        /// <summary>
+        /// Pages and dialogs are registered under the names their callers navigate to; the view
+        /// models have no ViewModel suffix in some folders, so each is paired explicitly.
+        /// </summary>
+        protected override void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.RegisterForNavigation<NavigationPage>("nav");
+            containerRegistry.RegisterForNavigation<Startup, StartupViewModel>("Startup");
+            containerRegistry.RegisterForNavigation<Login, LoginViewModel>("Login");
+            containerRegistry.RegisterForNavigation<MainPage, MainPageViewModel>("MainPage");
+            containerRegistry.RegisterForNavigation<Views.Settings, SettingsViewModel>("Settings");
+
+            containerRegistry.RegisterDialog<Companies, Dialogs.ViewModels.Companies>("Companies");
+            containerRegistry.RegisterDialog<BarCodeReader, Dialogs.ViewModels.BarCodeReader>("BarCodeReader");
+            containerRegistry.RegisterDialog<Warning, Dialogs.ViewModels.Warning>("Warning");
+            containerRegistry.RegisterDialog<SearchSubjects, Dialogs.ViewModels.SearchSubjects>("SearchSubjects");
+            containerRegistry.RegisterDialog<SearchSeries, Dialogs.ViewModels.SearchSeries>("SearchSeries");
+        }
     }
 }

@@ -44,8 +44,12 @@ namespace PrilaTec
         {
             get
             {
-                if (_APIService == null)
+                // A new URL or timeout set on the Settings page takes a new client.
+                if (_APIService == null || _APIServiceSettings != $"{Settings?.API?.URL}|{Settings?.API?.Timeout}")
+                {
                     _APIService = new Client(Settings?.API?.URL, Settings?.API?.Timeout ?? 30);
+                    _APIServiceSettings = $"{Settings?.API?.URL}|{Settings?.API?.Timeout}";
+                }
 
                 return _APIService;
             }
@@ -71,6 +75,7 @@ namespace PrilaTec
         private static Settings _Settings;
         private static Session _Session;
         private static Client _APIService;
+        private static string _APIServiceSettings;
 
         public static async Task<bool> SelectCompany(IDialogService dialogService)
         {

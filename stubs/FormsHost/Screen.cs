@@ -187,7 +187,9 @@ namespace FormsHost
                     _lines.Add($"{pad}[{Add(i)}] {kind}: {value}{off}");
                     return;
                 case Picker k:
-                    var options = string.Join(", ", k.Items.Select((o, index) => $"{index}={o}"));
+                    // A long list shows only its range: "0=10 .. 1790=1800".
+                    var options = k.Items.Count > 12 ? $"0={k.Items[0]} .. {k.Items.Count - 1}={k.Items[k.Items.Count - 1]}"
+                        : string.Join(", ", k.Items.Select((o, index) => $"{index}={o}"));
                     _lines.Add($"{pad}[{Add(k)}] picker {k.Title}: {(k.SelectedIndex >= 0 ? k.Items[k.SelectedIndex] : "(none)")} [{options}]{off}");
                     return;
                 case DatePicker d: _lines.Add($"{pad}[{Add(d)}] date: {d.Date:yyyy-MM-dd}{off}"); return;

@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Essentials AppInfo: name and version of the assembly holding the running
-// Xamarin.Forms Application (the entry assembly while there is none).
+// Xamarin.Forms Application (the entry assembly while there is none). This device has no system
+// settings page for the app, so ShowSettingsUI opens nothing.
 using System.Reflection;
 using Xamarin.Forms;
 
@@ -12,5 +13,9 @@ namespace Xamarin.Essentials
         public static string Name => App.Name;
 
         public static string VersionString => App.Version.ToString();
+
+        public static void ShowSettingsUI()
+        {
+        }
     }
 }

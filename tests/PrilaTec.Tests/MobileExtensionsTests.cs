@@ -48,7 +48,7 @@ namespace PrilaTec.Tests
         {
             Thread.CurrentThread.CurrentCulture = Inv;
             Thread.CurrentThread.CurrentUICulture = Inv;
-            Device.PlatformServices = new FormsPlatform();
+            FormsHost.Platform.Init();
         }
 
         static object To(IValueConverter c, object value) => c.Convert(value, typeof(object), null, Inv);

@@ -1,7 +1,4 @@
 using Acr.UserDialogs;
-using Midavo.Mobile.Extensions.Apis;
-using Microsoft.AppCenter.Analytics;
-using Microsoft.AppCenter.Crashes;
 using Prism.AppModel;
 using Prism.Mvvm;
 using Prism.Navigation;

@@ -68,6 +68,7 @@ namespace PrilaTec.Classes
                         throw new Exception("Não foi possível atualizar a base dados local");
 				}
 				await this.SetDatabaseToVersion(Database.LAST_VERSION);
+				_CurrentVersion = Database.LAST_VERSION;
 			}
         }
 

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Prism.Mvvm;
-using Prism.Regions;
 using Prism.Services.Dialogs;
 using Midavo.Extensions;
 using Prism.Navigation;

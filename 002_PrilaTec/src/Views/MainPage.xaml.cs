@@ -1,6 +1,4 @@
-using Midavo.Mobile.Extensions.Validation;
 using PrilaTec.Classes;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -3,6 +3,7 @@ using Midavo.API.Fact.Client.Entities;
 using Prism.Commands;
 using Prism.Services.Dialogs;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace PrilaTec.Dialogs.ViewModels
@@ -59,8 +60,10 @@ namespace PrilaTec.Dialogs.ViewModels
         public override void OnOpen(IDialogParameters parameters)
         {
             parameters.TryGetValue("List", out IEnumerable<Company> List);
+            parameters.TryGetValue("Default", out string Default);
 
             CompaniesList = List;
+            Selected = List?.FirstOrDefault(c => c.Code == Default);
         }
     }
 }

@@ -1,7 +1,7 @@
 using Acr.UserDialogs;
 using Midavo.API.Fact.Client;
 using Midavo.API.Fact.Client.Entities;
-using Midavo.API.Fact.Client.Entities.Document;
+using static Midavo.API.Fact.Client.Entities.Document;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -11,7 +11,6 @@ using PrilaTec.Classes;
 using PrilaTec.Dialogs.ViewModels;
 using Prism.Commands;
 using Prism.Services.Dialogs;
-using Midavo.API.Fact.Client.Extensions;
 
 namespace PrilaTec.Dialogs.ViewModels
 {

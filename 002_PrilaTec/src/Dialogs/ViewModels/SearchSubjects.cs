@@ -11,7 +11,6 @@ using PrilaTec.Classes;
 using PrilaTec.Dialogs.ViewModels;
 using Prism.Commands;
 using Prism.Services.Dialogs;
-using Midavo.API.Fact.Client.Extensions;
 
 namespace PrilaTec.Dialogs.ViewModels
 {
