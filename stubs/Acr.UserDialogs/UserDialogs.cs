@@ -1,5 +1,5 @@
 // Stand-in for Acr.UserDialogs: alerts and confirms are modal pages with a title label, the message
-// and OK / Cancel buttons, pushed over the current page; they complete when a button is tapped.
+// and OK / Cancel buttons, pushed over the current page; they complete when a button is tapped, or as Cancel on back.
 // Loading indicators are listed in Loadings, where a text host reads them.
 using System;
 using System.Collections.Generic;
@@ -60,8 +60,14 @@ namespace Acr.UserDialogs
         {
             var result = new TaskCompletionSource<bool>();
             var buttons = new StackLayout { Orientation = StackOrientation.Horizontal };
-            var page = new ContentPage
+            var page = new AlertPage
             {
+                // The back key answers as Cancel.
+                Back = async () =>
+                {
+                    await Application.Current.MainPage.Navigation.PopModalAsync();
+                    result.TrySetResult(false);
+                },
                 Content = new StackLayout
                 {
                     Padding = 20,
@@ -91,6 +97,17 @@ namespace Acr.UserDialogs
 
             Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.Navigation.PushModalAsync(page));
             return result.Task;
+        }
+
+        class AlertPage : ContentPage
+        {
+            public Action Back;
+
+            protected override bool OnBackButtonPressed()
+            {
+                Back();
+                return true;
+            }
         }
     }
 }
