@@ -51,12 +51,14 @@ namespace PrilaTec
             containerRegistry.RegisterForNavigation<Login, LoginViewModel>("Login");
             containerRegistry.RegisterForNavigation<MainPage, MainPageViewModel>("MainPage");
             containerRegistry.RegisterForNavigation<Views.Settings, SettingsViewModel>("Settings");
+            containerRegistry.RegisterForNavigation<Views.Requests.List, ViewModels.Requests.List>("Requests");
 
             containerRegistry.RegisterDialog<Companies, Dialogs.ViewModels.Companies>("Companies");
             containerRegistry.RegisterDialog<BarCodeReader, Dialogs.ViewModels.BarCodeReader>("BarCodeReader");
             containerRegistry.RegisterDialog<Warning, Dialogs.ViewModels.Warning>("Warning");
             containerRegistry.RegisterDialog<SearchSubjects, Dialogs.ViewModels.SearchSubjects>("SearchSubjects");
             containerRegistry.RegisterDialog<SearchSeries, Dialogs.ViewModels.SearchSeries>("SearchSeries");
+            containerRegistry.RegisterDialog<RequestsAdd, Dialogs.ViewModels.RequestsAdd>("RequestsAdd");
         }
     }
 }

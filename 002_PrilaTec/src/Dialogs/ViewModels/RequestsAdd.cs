@@ -79,8 +79,7 @@ namespace PrilaTec.Dialogs.ViewModels
         }
 
         /// <summary>
-        /// A missing product closes the dialog at once; "Qtd" is optional and prefills the quantity
-        /// when present.
+        /// A missing product closes the dialog at once.
         /// </summary>
         public override void OnOpen(IDialogParameters parameters)
         {
@@ -93,11 +92,6 @@ namespace PrilaTec.Dialogs.ViewModels
             else
             {
                 this.Product = product;
-            }
-
-            if (parameters.TryGetValue("Qtd", out decimal qtd))
-            {
-                Quantity = qtd;
             }
         }
     }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Midavo.API.Fact.Client.Calls;
 using Midavo.API.Fact.Client.Entities;
-using Midavo.Common.Extensions;
 using PrilaTec.Classes;
 using Prism.Commands;
 using Prism.Navigation;

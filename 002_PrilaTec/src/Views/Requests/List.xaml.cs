@@ -2,7 +2,6 @@ using Prism.Services.Dialogs;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Midavo.Mobile.Extensions.Renders;
-using Microsoft.AppCenter.Analytics;
 using System;
 using PrilaTec.Classes;
 
