@@ -79,7 +79,8 @@ namespace PrilaTec.Dialogs.ViewModels
         }
 
         /// <summary>
-        /// A missing product closes the dialog at once.
+        /// A missing product closes the dialog at once; "Qtd" is optional and prefills the quantity
+        /// when present.
         /// </summary>
         public override void OnOpen(IDialogParameters parameters)
         {
@@ -92,6 +93,11 @@ namespace PrilaTec.Dialogs.ViewModels
             else
             {
                 this.Product = product;
+            }
+
+            if (parameters.TryGetValue("Qtd", out decimal qtd))
+            {
+                Quantity = qtd;
             }
         }
     }
