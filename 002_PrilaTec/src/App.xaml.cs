@@ -51,6 +51,8 @@ namespace PrilaTec
             containerRegistry.RegisterForNavigation<Login, LoginViewModel>("Login");
             containerRegistry.RegisterForNavigation<MainPage, MainPageViewModel>("MainPage");
             containerRegistry.RegisterForNavigation<Views.Settings, SettingsViewModel>("Settings");
+            containerRegistry.RegisterForNavigation<Views.MaterialRequest.Main, ViewModels.MaterialRequest.Main>("MaterialRequest");
+            containerRegistry.RegisterForNavigation<Views.MaterialRequest.Quantity, ViewModels.MaterialRequest.Quantity>("MaterialRequest.Quantity");
 
             containerRegistry.RegisterDialog<Companies, Dialogs.ViewModels.Companies>("Companies");
             containerRegistry.RegisterDialog<BarCodeReader, Dialogs.ViewModels.BarCodeReader>("BarCodeReader");

@@ -117,10 +117,14 @@ namespace PrilaTec.ViewModels.MaterialRequest
 
                             if (confirm)
                             {
-                                // The extra unit changes only the in-memory row. It is not saved
-                                // through the DAL here, so the local database keeps the old
-                                // quantity until the row is saved again.
+                                // The extra unit is saved, so the list reloaded from the
+                                // database keeps it.
                                 loRow.Quantity += 1M;
+
+                                using (var loDAL = new Classes.DAL.MaterialRequest())
+                                {
+                                    await loDAL.Save(loRow);
+                                }
                             }
                         }
                         else
