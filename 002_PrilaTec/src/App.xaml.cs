@@ -52,6 +52,8 @@ namespace PrilaTec
             containerRegistry.RegisterForNavigation<MainPage, MainPageViewModel>("MainPage");
             containerRegistry.RegisterForNavigation<Views.Settings, SettingsViewModel>("Settings");
             containerRegistry.RegisterForNavigation<Views.Requests.List, ViewModels.Requests.List>("Requests");
+            containerRegistry.RegisterForNavigation<Views.MaterialRequest.Main, ViewModels.MaterialRequest.Main>("MaterialRequest");
+            containerRegistry.RegisterForNavigation<Views.MaterialRequest.Quantity, ViewModels.MaterialRequest.Quantity>("MaterialRequest.Quantity");
 
             containerRegistry.RegisterDialog<Companies, Dialogs.ViewModels.Companies>("Companies");
             containerRegistry.RegisterDialog<BarCodeReader, Dialogs.ViewModels.BarCodeReader>("BarCodeReader");
