@@ -51,12 +51,16 @@ namespace PrilaTec
             containerRegistry.RegisterForNavigation<Login, LoginViewModel>("Login");
             containerRegistry.RegisterForNavigation<MainPage, MainPageViewModel>("MainPage");
             containerRegistry.RegisterForNavigation<Views.Settings, SettingsViewModel>("Settings");
+            containerRegistry.RegisterForNavigation<Views.Packing.Read, ViewModels.Packing.Read>("Packing");
+            containerRegistry.RegisterForNavigation<Views.Packing.Info, ViewModels.Packing.Info>("Packing.Info");
+            containerRegistry.RegisterForNavigation<Views.Packing.InfoImg, ViewModels.Packing.InfoImg>("Packing.Info.Img");
 
             containerRegistry.RegisterDialog<Companies, Dialogs.ViewModels.Companies>("Companies");
             containerRegistry.RegisterDialog<BarCodeReader, Dialogs.ViewModels.BarCodeReader>("BarCodeReader");
             containerRegistry.RegisterDialog<Warning, Dialogs.ViewModels.Warning>("Warning");
             containerRegistry.RegisterDialog<SearchSubjects, Dialogs.ViewModels.SearchSubjects>("SearchSubjects");
             containerRegistry.RegisterDialog<SearchSeries, Dialogs.ViewModels.SearchSeries>("SearchSeries");
+            containerRegistry.RegisterDialog<Views.Packing.SyncResult, ViewModels.Packing.SyncResult>("Packing.SyncResult");
         }
     }
 }

@@ -223,7 +223,9 @@ namespace FormsHost
         /// </summary>
         static void Items(ItemsView view, string pad)
         {
-            var items = view.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
+            // A grouped list shows each group's header (from GroupHeaderTemplate), then its items.
+            var groups = (view as GroupableItemsView)?.IsGrouped == true ? view.ItemsSource?.Cast<object>().ToList() : null;
+            var items = view.ItemsSource?.Cast<object>().SelectMany(i => groups != null ? new[] { i }.Concat(((System.Collections.IEnumerable)i).Cast<object>()) : new[] { i }).ToList() ?? new List<object>();
             var views = _itemViews.GetOrCreateValue(view);
             foreach (var gone in views.Keys.Where(k => !items.Contains(k)).ToList())
             {
@@ -238,12 +240,15 @@ namespace FormsHost
             {
                 if (!views.TryGetValue(item, out var itemView))
                 {
-                    itemView = view.ItemTemplate?.SelectDataTemplate(item, view).CreateContent() as View ?? new Label { Text = item?.ToString() };
+                    var template = groups?.Contains(item) == true ? ((GroupableItemsView)view).GroupHeaderTemplate : view.ItemTemplate;
+                    itemView = template?.SelectDataTemplate(item, view).CreateContent() as View ?? new Label { Text = item?.ToString() };
                     itemView.BindingContext = item;
                     view.AddLogicalChild(itemView);
                     views[item] = itemView;
                 }
-                if (selectable == null || selectable.SelectionMode == SelectionMode.None)
+                if (groups?.Contains(item) == true)
+                    Group(itemView, pad, "", "");
+                else if (selectable == null || selectable.SelectionMode == SelectionMode.None)
                     Group(itemView, pad, "- ", "");
                 else
                 {

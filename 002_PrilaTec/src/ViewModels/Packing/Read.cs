@@ -314,6 +314,8 @@ namespace PrilaTec.ViewModels.Packing
                                             lErrors.Add($"Imagem {Photo.Name}:{ex.Message}");
                                         }
                                     }
+                                    if (lErrors.Any())
+                                        await Dialogs.AlertAsync(string.Join("\n", lErrors));
                                 }
                             }
                         }

@@ -3,8 +3,6 @@ using System.Linq;
 using BarcodeScanner.Mobile.Core;
 using PrilaTec.Classes;
 using PrilaTec.Classes.Entities;
-using PrilaTec.Classes.Enums;
-using PrilaTec.Resources;
 using Prism.Commands;
 using Prism.Services.Dialogs;
 
@@ -27,6 +25,7 @@ namespace PrilaTec.ViewModels.Packing {
             OkCommand = new DelegateCommand(() => {
                 CloseDialog();
             }).ObservesCanExecute(() => CanNavigate);
+            CloseCommand = new DelegateCommand(() => CloseDialog()).ObservesCanExecute(() => CanNavigate);
         }
 
         public override void OnOpen(IDialogParameters parameters) {

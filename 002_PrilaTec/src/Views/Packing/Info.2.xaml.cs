@@ -4,12 +4,10 @@ using PrilaTec.Classes;
 using FFImageLoading.Forms;
 using Prism.Navigation;
 using Xamarin.CommunityToolkit.Behaviors;
-using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using PrilaTec.ViewModels.Packing;
-using PrilaTec.Enums;
 using Converters = Midavo.Mobile.Extensions.Converters;
 using Renders = Midavo.Mobile.Extensions.Renders;
 
@@ -17,6 +15,8 @@ namespace PrilaTec.Views.Packing
 {
     public partial class Info : ContentPage
     {
+        private global::Xamarin.Forms.FlexLayout llImgs;
+
         /// <summary>
         /// Builds the page in code; entry is disabled and photo button hidden once Packing.Sync is
         /// true, quantity capped at Packing.MissingQtd.
@@ -139,6 +139,9 @@ namespace PrilaTec.Views.Packing
                 AlignContent = FlexAlignContent.Start
             };
             llImgs.SetBinding(BindableLayout.ItemsSourceProperty, "PackingImages");
+            // The photo template takes its commands from the element named llImgs.
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, new Xamarin.Forms.Internals.NameScope());
+            Xamarin.Forms.Internals.NameScope.GetNameScope(this).RegisterName("llImgs", llImgs);
 
             var noPhotosLayout = new StackLayout
             {
@@ -160,7 +163,7 @@ namespace PrilaTec.Views.Packing
                 VerticalOptions = LayoutOptions.Center
             });
             BindableLayout.SetEmptyView(llImgs, noPhotosLayout);
-            BindableLayout.SetItemTemplate(llImgs, new DataTemplate(LoadPhotoTemplate));
+            BindableLayout.SetItemTemplate(llImgs, new DataTemplate(new ImageTemplate(this).LoadDataTemplate));
 
             var takePhotoButton = new Button
             {
@@ -220,7 +223,7 @@ namespace PrilaTec.Views.Packing
                 VerticalOptions = LayoutOptions.Center
             });
             BindableLayout.SetEmptyView(checklistItems, noRecordsLayout);
-            BindableLayout.SetItemTemplate(checklistItems, new DataTemplate(LoadChecklistTemplate));
+            BindableLayout.SetItemTemplate(checklistItems, CreateCheckItemTemplate());
 
             var checklistLayout = new StackLayout();
             checklistLayout.Children.Add(checklistCaption);

@@ -132,15 +132,13 @@ namespace PrilaTec.Views.Packing
                 iconCloudImg.HorizontalOptions = LayoutOptions.FillAndExpand;
                 iconCloudImg.HorizontalTextAlignment = TextAlignment.Center;
 
-                // The trigger has no setters, so it changes nothing on the label; the icon stays
-                // hidden because IsVisible is set to false above and nothing rebinds it.
+                // Shown only while the line is synced and the photo is not, so one photo can be sent
+                // again after its upload failed.
                 MultiTrigger cloudTrigger = new MultiTrigger(typeof(Xamarin.Forms.Label));
-                // The first condition needs the label to be visible, which the line above never
-                // allows, so all three conditions can't hold together.
-                cloudTrigger.Conditions.Add(new PropertyCondition
+                cloudTrigger.Setters.Add(new Setter
                 {
                     Property = VisualElement.IsVisibleProperty,
-                    Value = "True"
+                    Value = true
                 });
                 cloudTrigger.Conditions.Add(new BindingCondition
                 {

@@ -1,10 +1,6 @@
 using Midavo.Mobile.Extensions;
 
 using Xamarin.Forms;
-using Midavo.API.Fact.Client.Model;
-using Midavo.API.Fact.Client.Model.Register;
-using Midavo.API.Fact.Client.Provider;
-using PrilaTec.Models;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Essentials;
 

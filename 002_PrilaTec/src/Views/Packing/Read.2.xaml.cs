@@ -1,7 +1,4 @@
-using Midavo.Essential.Interfaces;
-using Midavo.Mobile.Extensions.Controls;
 using Midavo.Mobile.Extensions.Converters;
-using Midavo.Mobile.Extensions.Extensions;
 using Midavo.Mobile.Extensions.Renders;
 
 using Prism.Behaviors;
@@ -9,7 +6,6 @@ using Prism.Services;
 using Prism.Navigation;
 using PrilaTec.Classes;
 using Settings = PrilaTec.Classes.Settings;
-using Microsoft.AppCenter.Analytics;
 using Xamarin.Forms;
 
 namespace PrilaTec.Views.Packing
@@ -18,12 +14,7 @@ namespace PrilaTec.Views.Packing
     {
         private Read pgPackingRead;
         private StandardEntry BarCodeInput;
-        private CollectionView cvData;
-
-        public Read()
-        {
-            InitializeComponent();
-        }
+        private Xamarin.Forms.CollectionView cvData;
 
         /// <summary>
         /// Builds the page in code. Converters are registered first, and the same NegateBoolean
@@ -53,7 +44,7 @@ namespace PrilaTec.Views.Packing
                 ReturnType = ReturnType.Search,
                 HorizontalOptions = LayoutOptions.FillAndExpand
             };
-            Settings settings = SharedClass.Settings;
+            Classes.Settings settings = SharedClass.Settings;
             BarCodeInput.SetBinding(StandardEntry.HideKeyboardProperty, new Binding("Application.HideKeyboard", source: settings));
             BarCodeInput.SetValue(StandardEntry.InputColorProperty, Color.Transparent);
             BarCodeInput.SetBinding(VisualElement.IsEnabledProperty, new Binding("IsBusy", converter: negateBoolean));
@@ -135,13 +126,13 @@ namespace PrilaTec.Views.Packing
             emptyView.Children.Add(emptyContent);
 
             // Data list
-            cvData = new CollectionView
+            cvData = new Xamarin.Forms.CollectionView
             {
                 StyleId = "cvData",
                 SelectionMode = SelectionMode.None,
                 IsGrouped = true,
                 EmptyView = emptyView,
-                GroupHeaderTemplate = new DataTemplate(LoadGroupHeaderTemplate),
+                GroupHeaderTemplate = new DataTemplate(LoadSyncGroupTemplate),
                 ItemTemplate = new DataTemplate(LoadItemTemplate)
             };
             cvData.SetBinding(ItemsView.ItemsSourceProperty, new Binding("Data"));

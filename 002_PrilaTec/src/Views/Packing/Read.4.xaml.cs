@@ -1,59 +1,14 @@
-using PrilaTec.Services.Notify;
 using BarcodeScanner.Mobile;
 using PrilaTec.ViewModels.Packing;
-using Midavo.API.Fact.Client.Failures;
-using Midavo.Extensions.LinqExtensions;
-using Midavo.Mobile.Extensions.Extensions;
 using Midavo.Mobile.Extensions.Interfaces;
-using PrilaTec.Services.BarcodeScanner;
 using Prism.Commands;
-using Prism.Common;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace PrilaTec.Views.Packing
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Read : ContentPage
     {
-        private readonly IHidScanner _hidScanner;
-        private readonly INotifyBarcodeReader _notifyBarcodeReader;
-        private float _lastQuantity;
-        private bool _animatedOnLastQuantity;
-        private bool _animateTextLastQuantity;
-
-        public Read(PacketReadCriteriaViewModel viewModel, IHidScanner hidScanner, INotifyBarcodeReader notifyBarcodeReader)
-        {
-            Title = "Ler dados";
-            InitializeComponent();
-            BindingContext = viewModel;
-            _hidScanner = hidScanner;
-           
-            _notifyBarcodeReader = notifyBarcodeReader;
-            // The handler is attached in the constructor, so every Read instance stays subscribed
-            // to this reader for as long as the reader lives.
-            _notifyBarcodeReader.EmmitBarcodeRead += Command_Read;
-        }
-       
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-           
-                #region Barcode by Bluetooth
-
-                // Scanner setup is queued on the main thread because it takes the txbText control
-                // and the page itself.
-                base.Dispatcher.BeginInvokeOnMainThread(() =>
-                {
-                    _hidScanner.Initialize(txbText);
-
-                    _notifyBarcodeReader.Init(this);
-                });
-
-                #endregion
-            
-        }
-
         private object FindStaticResource(string key)
         {
             // Looks in the page resources first and falls back to the application resources. A key
@@ -169,6 +124,79 @@ namespace PrilaTec.Views.Packing
             root.Children.Add(syncedLayout);
 
             return root;
+        }
+
+        /// <summary>
+        /// Builds the row of a packing line in code: description with the remove button, product
+        /// code with the packed and missing quantities, document and subject. Tapping the row opens
+        /// the line's info.
+        /// </summary>
+        private object LoadItemTemplate()
+        {
+            double microSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label));
+
+            var grid = new Grid { RowSpacing = 5 };
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+
+            var selectTap = new TapGestureRecognizer();
+            selectTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.SelectItemCommand", source: cvData));
+            selectTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+            grid.GestureRecognizers.Add(selectTap);
+
+            var description = new Label { FontAttributes = FontAttributes.Bold, LineBreakMode = LineBreakMode.TailTruncation };
+            description.SetBinding(Label.TextProperty, "ProductDescription");
+            grid.Children.Add(description, 0, 0);
+
+            var removeButton = new ImageButton
+            {
+                Source = new FontImageSource
+                {
+                    FontFamily = (string)FindStaticResource("FontAwesomeSolid"),
+                    Glyph = "\uF00D",
+                    Color = (Color)FindStaticResource("Danger")
+                },
+                HeightRequest = 20,
+                BackgroundColor = Color.Transparent
+            };
+            removeButton.SetBinding(ImageButton.CommandProperty, new Binding("BindingContext.RemoveItemCommand", source: cvData));
+            removeButton.SetBinding(ImageButton.CommandParameterProperty, new Binding("."));
+            grid.Children.Add(removeButton, 1, 0);
+
+            var productCode = new Label { TextColor = (Color)FindStaticResource("LightGrey"), FontSize = microSize };
+            productCode.SetBinding(Label.TextProperty, "ProductFullCode");
+            grid.Children.Add(productCode, 0, 1);
+
+            grid.Children.Add(new Label { FormattedText = ItemText("\uF468 ", "PackingQtd", " / ", "MissingQtd") }, 1, 1);
+            grid.Children.Add(new Label { FormattedText = ItemText("\uF15B ", "MaskDoc", "  \uF007 ", "SubjectName"), LineBreakMode = LineBreakMode.TailTruncation }, 0, 2);
+
+            return new Frame
+            {
+                Padding = new Thickness(8),
+                Content = new Xamarin.Forms.PancakeView.PancakeView
+                {
+                    BackgroundColor = Color.White,
+                    CornerRadius = new CornerRadius(5),
+                    Padding = new Thickness(10),
+                    Content = grid
+                }
+            };
+        }
+
+        /// <summary>
+        /// Two icon and value pairs in the light grey micro font, the icons in FontAwesome.
+        /// </summary>
+        private FormattedString ItemText(string icon1, string path1, string icon2, string path2)
+        {
+            var text = new FormattedString();
+            foreach (var (icon, path) in new[] { (icon1, path1), (icon2, path2) })
+            {
+                text.Spans.Add(new Span { Text = icon, Style = (Style)FindStaticResource("FontAwesomeSpan"), TextColor = (Color)FindStaticResource("Info") });
+                var value = new Span { TextColor = (Color)FindStaticResource("LightGrey"), FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label)) };
+                value.SetBinding(Span.TextProperty, path);
+                text.Spans.Add(value);
+            }
+            return text;
         }
         
     }
