@@ -54,6 +54,9 @@ namespace PrilaTec
             containerRegistry.RegisterForNavigation<Views.Requests.List, ViewModels.Requests.List>("Requests");
             containerRegistry.RegisterForNavigation<Views.MaterialRequest.Main, ViewModels.MaterialRequest.Main>("MaterialRequest");
             containerRegistry.RegisterForNavigation<Views.MaterialRequest.Quantity, ViewModels.MaterialRequest.Quantity>("MaterialRequest.Quantity");
+            containerRegistry.RegisterForNavigation<Views.Packing.Read, ViewModels.Packing.Read>("Packing");
+            containerRegistry.RegisterForNavigation<Views.Packing.Info, ViewModels.Packing.Info>("Packing.Info");
+            containerRegistry.RegisterForNavigation<Views.Packing.InfoImg, ViewModels.Packing.InfoImg>("Packing.Info.Img");
 
             containerRegistry.RegisterDialog<Companies, Dialogs.ViewModels.Companies>("Companies");
             containerRegistry.RegisterDialog<BarCodeReader, Dialogs.ViewModels.BarCodeReader>("BarCodeReader");
@@ -61,6 +64,7 @@ namespace PrilaTec
             containerRegistry.RegisterDialog<SearchSubjects, Dialogs.ViewModels.SearchSubjects>("SearchSubjects");
             containerRegistry.RegisterDialog<SearchSeries, Dialogs.ViewModels.SearchSeries>("SearchSeries");
             containerRegistry.RegisterDialog<RequestsAdd, Dialogs.ViewModels.RequestsAdd>("RequestsAdd");
+            containerRegistry.RegisterDialog<Views.Packing.SyncResult, ViewModels.Packing.SyncResult>("Packing.SyncResult");
         }
     }
 }
