@@ -26,9 +26,6 @@ namespace PrilaTec
         /// <summary>
         /// The base constructor registers the types and then calls OnInitialized.
         /// </summary>
-        // TEMPORARY: keeps the toolkit referenced for XamlC until the feature pages that use it in code are built.
-        static readonly System.Type Toolkit = typeof(Xamarin.CommunityToolkit.Effects.TouchEffect);
-
         public App()
         {
         }
