@@ -51,12 +51,16 @@ namespace PrilaTec
             containerRegistry.RegisterForNavigation<Login, LoginViewModel>("Login");
             containerRegistry.RegisterForNavigation<MainPage, MainPageViewModel>("MainPage");
             containerRegistry.RegisterForNavigation<Views.Settings, SettingsViewModel>("Settings");
+            containerRegistry.RegisterForNavigation<Views.Picking.Load, ViewModels.Picking.Load>("Picking");
+            containerRegistry.RegisterForNavigation<Views.Picking.Picking, ViewModels.Picking.Picking>("Picking.Picking");
 
             containerRegistry.RegisterDialog<Companies, Dialogs.ViewModels.Companies>("Companies");
             containerRegistry.RegisterDialog<BarCodeReader, Dialogs.ViewModels.BarCodeReader>("BarCodeReader");
             containerRegistry.RegisterDialog<Warning, Dialogs.ViewModels.Warning>("Warning");
             containerRegistry.RegisterDialog<SearchSubjects, Dialogs.ViewModels.SearchSubjects>("SearchSubjects");
             containerRegistry.RegisterDialog<SearchSeries, Dialogs.ViewModels.SearchSeries>("SearchSeries");
+            containerRegistry.RegisterDialog<SearchPicking, Dialogs.ViewModels.SearchPicking>("SearchPicking");
+            containerRegistry.RegisterDialog<SearchPickingLines, Dialogs.ViewModels.SearchPickingLines>("SearchPickingLines");
         }
     }
 }

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PrilaTec.Dialogs
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class SearchPickingLines : Frame
 	{
 		/// <summary>

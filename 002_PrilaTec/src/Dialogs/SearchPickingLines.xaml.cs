@@ -1,4 +1,3 @@
-using Midavo.MobileCore.Managers.SessionManager;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -14,6 +13,7 @@ namespace PrilaTec.Dialogs
         public SearchPickingLines()
         {
             InitializeComponent();
+            cvDados.ItemTemplate = new DataTemplate(CreatePickingLineView);
         }
 
         void _GridItemTapped(object sender, EventArgs e)

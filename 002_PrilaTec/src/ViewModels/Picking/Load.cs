@@ -59,7 +59,7 @@ namespace PrilaTec.ViewModels.Picking
 
         private async Task SearchPicking()
         {
-            List<string> lists = await SharedClass.ShowDialogAsync<List<string>>(this.dialogService, "SearchPickingLines");
+            List<string> lists = await SharedClass.ShowDialogAsync<List<string>>(this.dialogService, "SearchPickingLines", null);
             if (lists != null && lists.Any())
             {
                 // List.ForEach with an async lambda does not await it: each barcode read starts

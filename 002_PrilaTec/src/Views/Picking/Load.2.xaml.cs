@@ -7,6 +7,9 @@ namespace PrilaTec.Views.Picking
 {
     public partial class Load : ContentPage
     {
+        private StandardEntry BarCodeInput;
+        private Xamarin.Forms.CollectionView cvData;
+
         /// <summary>
         /// Builds the page in code; converters go in Resources before they are looked up below.
         /// </summary>
@@ -76,7 +79,7 @@ namespace PrilaTec.Views.Picking
             // Items being loaded
             var loadingItems = new StackLayout();
             loadingItems.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("LoadingItens"));
-            BindableLayout.SetItemTemplate(loadingItems, new DataTemplate(new LoadingItemTemplate { root = this }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(loadingItems, CreateLoadResultTemplate());
 
             // Empty view: busy
             var busyIndicator = new ActivityIndicator { IsVisible = true };
@@ -128,7 +131,7 @@ namespace PrilaTec.Views.Picking
             emptyView.Children.Add(hintPanel);
 
             // Document lines
-            cvData = new CollectionView
+            cvData = new Xamarin.Forms.CollectionView
             {
                 StyleId = "cvData",
                 VerticalOptions = LayoutOptions.Center,

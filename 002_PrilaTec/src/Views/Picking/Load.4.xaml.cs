@@ -1,4 +1,3 @@
-using Midavo.Mobile.Extensions.Models.Picking;
 using Midavo.Mobile.Extensions.Renders;
 using System;
 using Xamarin.Forms;
@@ -6,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PrilaTec.Views.Picking
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Load : ContentPage
     {
         private DataTemplate CreateLoadResultTemplate()

@@ -8,8 +8,10 @@ namespace PrilaTec.Views.Picking
 {
     public partial class Load : ContentPage
     {
-        private sealed partial class ae
+        private sealed partial class DataItemTemplate
         {
+            internal Load root;
+
             /// <summary>
             /// Builds one card per item; every binding is relative to the item, so the item must
             /// expose Status, Description, ProductFullCode, Quantity, DocMask, SubjectName,
@@ -234,10 +236,8 @@ namespace PrilaTec.Views.Picking
 
             private object FindDataView()
             {
-                // parentValues is searched for the owning Load page; with no Load page among them
-                // this yields null and FindDataView returns null.
-                Load page = parentValues.OfType<Load>().FirstOrDefault();
-                return page?.FindByName<object>("cvData");
+                // The list of the page that made this template; null when there is no page.
+                return root?.cvData;
             }
 
             /// <summary>

@@ -4,14 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace PrilaTec.Views.Picking 
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PickingFinished : ContentView
     {
-        public PickingFinished()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds one finished-picking card. Each call creates a new view tree, so spans and labels
         /// are never shared between cards. Bindings resolve against the card's item: Description,
@@ -230,18 +224,6 @@ namespace PrilaTec.Views.Picking
             frame.Content = grid;
             layout.Children.Add(frame);
             return layout;
-        }
-
-        /// <summary>
-        /// Local Resources take priority over application-wide ones. A key missing from both throws
-        /// from the Application.Current indexer. A value of the wrong type makes the caller's cast
-        /// throw, so every key used above must exist with the expected type.
-        /// </summary>
-        private object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
         }
     }
 }

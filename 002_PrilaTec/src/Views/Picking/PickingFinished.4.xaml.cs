@@ -11,7 +11,7 @@ namespace PrilaTec.Views.Picking
         /// Builds one row template: icon, tappable description and status word, each restyled by
         /// the row's Status through data triggers.
         /// </summary>
-        private View CreateFinishedItemView()
+        private View LoadDetailItemTemplate()
         {
             // The fixed 18 and 50 widths leave the description the rest, truncated at the tail.
             var grid = new Grid

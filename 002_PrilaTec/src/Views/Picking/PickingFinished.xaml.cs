@@ -7,12 +7,13 @@ namespace PrilaTec.Views.Picking
     public partial class PickingFinished : ContentView
     {
         /// <summary>
-        /// Code-behind only loads XAML; spinner, list and footer count come from bindings on
-        /// IsBusySummary and ItemsSummary.
+        /// Loads the XAML and gives the list its card template, built in code; spinner, list and
+        /// footer count come from bindings on IsBusySummary and ItemsSummary.
         /// </summary>
         public PickingFinished()
         {
             InitializeComponent();
+            cvDataFinish.ItemTemplate = new DataTemplate(LoadFinishedItemTemplate);
         }
     }
 }
