@@ -54,6 +54,8 @@ namespace PrilaTec
             containerRegistry.RegisterForNavigation<Views.Packing.Read, ViewModels.Packing.Read>("Packing");
             containerRegistry.RegisterForNavigation<Views.Packing.Info, ViewModels.Packing.Info>("Packing.Info");
             containerRegistry.RegisterForNavigation<Views.Packing.InfoImg, ViewModels.Packing.InfoImg>("Packing.Info.Img");
+            containerRegistry.RegisterForNavigation<Views.Picking.Load, ViewModels.Picking.Load>("Picking");
+            containerRegistry.RegisterForNavigation<Views.Picking.Picking, ViewModels.Picking.Picking>("Picking.Picking");
 
             containerRegistry.RegisterDialog<Companies, Dialogs.ViewModels.Companies>("Companies");
             containerRegistry.RegisterDialog<BarCodeReader, Dialogs.ViewModels.BarCodeReader>("BarCodeReader");
@@ -62,6 +64,8 @@ namespace PrilaTec
             containerRegistry.RegisterDialog<SearchSeries, Dialogs.ViewModels.SearchSeries>("SearchSeries");
             containerRegistry.RegisterDialog<RequestsAdd, Dialogs.ViewModels.RequestsAdd>("RequestsAdd");
             containerRegistry.RegisterDialog<Views.Packing.SyncResult, ViewModels.Packing.SyncResult>("Packing.SyncResult");
+            containerRegistry.RegisterDialog<SearchPicking, Dialogs.ViewModels.SearchPicking>("SearchPicking");
+            containerRegistry.RegisterDialog<SearchPickingLines, Dialogs.ViewModels.SearchPickingLines>("SearchPickingLines");
         }
     }
 }
