@@ -56,6 +56,11 @@ namespace PrilaTec
             containerRegistry.RegisterForNavigation<Views.Packing.InfoImg, ViewModels.Packing.InfoImg>("Packing.Info.Img");
             containerRegistry.RegisterForNavigation<Views.Picking.Load, ViewModels.Picking.Load>("Picking");
             containerRegistry.RegisterForNavigation<Views.Picking.Picking, ViewModels.Picking.Picking>("Picking.Picking");
+            containerRegistry.RegisterForNavigation<Views.Picking.PickingQuantities, Views.Picking.ViewModels.PickingQuantitiesViewModel>("Picking.Quantities");
+            containerRegistry.RegisterForNavigation<Views.Picking.PickingQuantitiesAddParent, ViewModels.Picking.QuantitiesAddParent>("Picking.Quantities.AddParent");
+            containerRegistry.RegisterForNavigation<Views.Picking.Substitutes, ViewModels.Picking.Substitutes>("Picking.Substitutes");
+            containerRegistry.RegisterForNavigation<Views.Picking.History, ViewModels.Picking.History>("Picking.History");
+            containerRegistry.RegisterForNavigation<Views.Picking.PickingFinish, ViewModels.Picking.Finish>("Picking.Finish");
 
             containerRegistry.RegisterDialog<Companies, Dialogs.ViewModels.Companies>("Companies");
             containerRegistry.RegisterDialog<BarCodeReader, Dialogs.ViewModels.BarCodeReader>("BarCodeReader");
@@ -66,6 +71,7 @@ namespace PrilaTec
             containerRegistry.RegisterDialog<Views.Packing.SyncResult, ViewModels.Packing.SyncResult>("Packing.SyncResult");
             containerRegistry.RegisterDialog<SearchPicking, Dialogs.ViewModels.SearchPicking>("SearchPicking");
             containerRegistry.RegisterDialog<SearchPickingLines, Dialogs.ViewModels.SearchPickingLines>("SearchPickingLines");
+            containerRegistry.RegisterDialog<SearchProducts, Dialogs.ViewModels.SearchProducts>("SearchProducts");
         }
     }
 }

@@ -6,7 +6,6 @@ using Xamarin.Forms.PancakeView;
 using Xamarin.Forms.Xaml;
 
 using static Xamarin.CommunityToolkit.Markup.GridRowsColumns;
-using static Xamarin.CommunityToolkit.Markup.Markup;
 
 namespace PrilaTec.Dialogs
 {

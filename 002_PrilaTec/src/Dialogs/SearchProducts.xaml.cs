@@ -1,16 +1,23 @@
 using Midavo.Mobile.Extensions.Converters;
-using Midavo.Mobile.Extensions.Managers.Base;
 using Midavo.Mobile.Extensions.Renders;
 using Prism.Services.Dialogs.Xaml;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
+using GridLength = Xamarin.Forms.GridLength;
 
 namespace PrilaTec.Dialogs
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchProducts : Frame
     {
+        private Xamarin.Forms.CollectionView cvDados;
+
+        public SearchProducts()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Builds the dialog UI in code; bindings resolve against BindingContext members
         /// FindParams, Itens, IsBusy, LoadCommand and CloseCommand.
@@ -200,7 +207,7 @@ namespace PrilaTec.Dialogs
             // Results
             var resultsLayout = new StackLayout { VerticalOptions = LayoutOptions.FillAndExpand };
 
-            cvDados = new CollectionView { SelectionMode = SelectionMode.Single };
+            cvDados = new Xamarin.Forms.CollectionView { SelectionMode = SelectionMode.Single };
             cvDados.SetBinding(ItemsView.ItemsSourceProperty, new Binding("Itens"));
 
             var emptyView = new StackLayout();
@@ -246,13 +253,7 @@ namespace PrilaTec.Dialogs
 
             cvDados.EmptyView = emptyView;
 
-            var itemTemplate = new DataTemplate();
-            var itemTemplateLoader = new gy
-            {
-                parentValues = new object[] { itemTemplate, cvDados, resultsLayout, root, this },
-                root = this
-            };
-            ((IDataTemplate)itemTemplate).LoadTemplate = itemTemplateLoader.LoadDataTemplate;
+            var itemTemplate = new DataTemplate(LoadDataTemplate);
             cvDados.ItemTemplate = itemTemplate;
 
             resultsLayout.Children.Add(cvDados);

@@ -55,8 +55,7 @@ namespace PrilaTec.Classes.DAL
         }
 
         /// <summary>
-        /// PickingID is always passed as an argument; when it is null the filter has only one
-        /// placeholder for it.
+        /// PickingID is passed as an argument only when the filter has its placeholder.
         /// </summary>
         public Task<List<Entities.PickingDetail>> GetDetailsByProduct(Guid ProductID, Guid? PickingID)
         {
@@ -65,7 +64,7 @@ namespace PrilaTec.Classes.DAL
             if (PickingID.HasValue)
                 Filter += " AND PickingID = ?";
 
-            return GetDetails(Filter, ProductID, PickingID);
+            return PickingID.HasValue ? GetDetails(Filter, ProductID, PickingID) : GetDetails(Filter, ProductID);
         }
 
         /// <summary>

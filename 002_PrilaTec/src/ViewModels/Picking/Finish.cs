@@ -145,7 +145,7 @@ namespace PrilaTec.ViewModels.Picking
                                             {
                                                 ID = t.Product,
 
-                                                Code = t.Color,
+                                                Code = t.Code,
                                                 Warehouse = t.WareHouse,
                                                 Color = t.Color,
                                                 Size = t.Size

@@ -1,10 +1,8 @@
 using Acr.UserDialogs;
-using Microsoft.AppCenter.Analytics;
 using PrilaTec.Classes;
 using PrilaTec.Classes.DAL;
 using PrilaTec.Classes.Entities;
 using Prism.Commands;
-using Prism.Common;
 using Prism.Navigation;
 using System;
 using System.Collections.Generic;

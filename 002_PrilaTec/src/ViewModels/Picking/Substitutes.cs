@@ -42,7 +42,7 @@ namespace PrilaTec.ViewModels.Picking
                 {
                     // A product already in the list is refused by ID, so the same replacement is
                     // never added twice; a null list counts as empty.
-                    if (Items?.Any(p => p.ProductID.Equals(pp.ID)) == true)
+                    if (Items?.Any(p => p.ID.Equals(pp.ID)) == true)
                         await Dialogs.AlertAsync($"O artigo {pp.FullCode} - {pp.Name} já existe na lista ");
                     else if (await Dialogs.ConfirmAsync($"Deseja adicionar o artigo {pp.FullCode} - {pp.Name} a lista de substitutos?", default, "Sim", "Não"))
                     {

@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using PrilaTec.Models.Session;
 using PrilaTec.ViewModels.Picking;
 using Midavo.API.Fact.Client.Entities;
 using Midavo.Mobile.Extensions.Behaviors;
@@ -12,14 +11,8 @@ using Xamarin.Forms.Xaml;
 
 namespace PrilaTec.Views.Picking
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PickingFinish : ContentPage
     {
-        public PickingFinish()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds one card for a picking document. It has a coloured status strip on the left and
         /// an expander whose header shows the document, description, sync flag, volumes and status
@@ -241,7 +234,7 @@ namespace PrilaTec.Views.Picking
                 Padding = new Thickness(0),
                 Margin = new Thickness(0),
                 Header = header,
-                ContentTemplate = new DataTemplate(CreatePickingItemDetailView)
+                ContentTemplate = new DataTemplate(LoadPickingGroupTemplate)
             };
             Grid.SetColumn(expander, 1);
 

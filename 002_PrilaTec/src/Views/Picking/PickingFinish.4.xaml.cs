@@ -3,12 +3,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace PrilaTec.Views.Picking {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PickingFinish : ContentPage {
-        public PickingFinish() {
-            this.InitializeComponent();
-        }
-
         /// <summary>
         /// Builds one picking group's view, bound to an item exposing Quantity and Details. It
         /// returns object so it can serve as a DataTemplate factory, which must create a fresh tree

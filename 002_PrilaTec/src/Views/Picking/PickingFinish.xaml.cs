@@ -1,3 +1,4 @@
+using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace PrilaTec.Views.Picking
@@ -6,12 +7,14 @@ namespace PrilaTec.Views.Picking
     public partial class PickingFinish : Xamarin.Forms.ContentPage
     {
         /// <summary>
-        /// Parameterless so XAML and the navigation container can construct it.
+        /// Parameterless so XAML and the navigation container can construct it; the list gets its
+        /// card template, built in code.
         /// </summary>
         public PickingFinish()
         {
             // Must run first; it builds the page, including cvData.
             InitializeComponent();
+            cvData.ItemTemplate = new DataTemplate(CreatePickingItemView);
         }
     }
 }

@@ -4,40 +4,15 @@ using Xamarin.Forms.Xaml;
 using PrilaTec.Views.Picking.ViewModels;
 using Prism.Navigation;
 using Acr.UserDialogs;
-using PrilaTec.Services;
-using PrilaTec.Views.Pop_ups;
-using PrilaTec.Resources;
-using Essential.Interfaces;
 using Xamarin.Forms.PancakeView;
-using PrilaTec.Views.Fact;
 using FFImageLoading.Transformations;
-using Acr.UserDialogs.Forms;
 using FFImageLoading.Forms;
-using Ferramentas;
 using Midavo.Mobile.Extensions.Renders;
 
 namespace PrilaTec.Views.Picking
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PickingQuantities : ContentPage
     {
-        public PickingQuantities()
-        {
-            InitializeComponent();
-        }
-
-        /// <summary>
-        /// Assumes the page BindingContext is a PickingQuantitiesViewModel; any other context
-        /// throws InvalidCastException here. The switch's own line item is not passed, so
-        /// ToggleMissing receives no line.
-        /// </summary>
-        void swMissing_Toggled(System.Object sender, Xamarin.Forms.ToggledEventArgs e)
-        {
-            var viewModel = (PickingQuantitiesViewModel)this.BindingContext;
-
-            viewModel.ToggleMissing();
-        }
-
         /// <summary>
         /// Page resources win over application resources. A key missing from both throws from the
         /// application dictionary indexer, and the casts at the call sites throw if the stored
@@ -201,7 +176,7 @@ namespace PrilaTec.Views.Picking
             Grid.SetColumn(lblMissing, 0);
             grid.Children.Add(lblMissing);
 
-            var swMissing = new Switch
+            var swMissing = new Xamarin.Forms.Switch
             {
                 StyleId = "swMissing",
                 HorizontalOptions = LayoutOptions.Start,
@@ -212,7 +187,7 @@ namespace PrilaTec.Views.Picking
             // OneTime means later changes to IsLacking on the line never move the switch; after
             // the first bind, the switch state changes only through the user, and the view model
             // is told through the Toggled handler.
-            swMissing.SetBinding(Switch.IsToggledProperty, new Binding("IsLacking", BindingMode.OneTime));
+            swMissing.SetBinding(Xamarin.Forms.Switch.IsToggledProperty, new Binding("IsLacking", BindingMode.OneTime));
             // Subscribed after the OneTime binding is set, so the initial value applied by the
             // binding is not meant to reach ToggleMissing as a user action.
             swMissing.Toggled += swMissing_Toggled;

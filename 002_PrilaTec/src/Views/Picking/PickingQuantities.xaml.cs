@@ -1,5 +1,5 @@
-using Essential.Fox.Interfaces;
 using PrilaTec.Classes.Entities;
+using PrilaTec.Views.Picking.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -11,8 +11,13 @@ namespace PrilaTec.Views.Picking
         public PickingQuantities()
         {
             InitializeComponent();
+            cvData.ItemTemplate = new DataTemplate(CreateQuantityView);
         }
 
+        /// <summary>
+        /// Sets the line's missing quantity, then tells the page's PickingQuantitiesViewModel; any
+        /// other context throws InvalidCastException here.
+        /// </summary>
         private void swMissing_Toggled(object sender, ToggledEventArgs e)
         {
             // Acts only when the switch is bound to a PickingDetail.
@@ -25,6 +30,10 @@ namespace PrilaTec.Views.Picking
                 else
                     detail.LackingQtd = null;
             }
+
+            var viewModel = (PickingQuantitiesViewModel)this.BindingContext;
+
+            viewModel.ToggleMissing();
         }
     }
 }
