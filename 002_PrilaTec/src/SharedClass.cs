@@ -44,11 +44,11 @@ namespace PrilaTec
         {
             get
             {
-                // A new URL or timeout set on the Settings page takes a new client.
-                if (_APIService == null || _APIServiceSettings != $"{Settings?.API?.URL}|{Settings?.API?.Timeout}")
+                // A new URL set on the Settings page takes a new client; the timeout is read when it is made.
+                if (_APIService == null || _APIServiceURL != Settings?.API?.URL)
                 {
                     _APIService = new Client(Settings?.API?.URL, Settings?.API?.Timeout ?? 30);
-                    _APIServiceSettings = $"{Settings?.API?.URL}|{Settings?.API?.Timeout}";
+                    _APIServiceURL = Settings?.API?.URL;
                 }
 
                 return _APIService;
@@ -75,7 +75,7 @@ namespace PrilaTec
         private static Settings _Settings;
         private static Session _Session;
         private static Client _APIService;
-        private static string _APIServiceSettings;
+        private static string _APIServiceURL;
 
         public static async Task<bool> SelectCompany(IDialogService dialogService)
         {

@@ -29,7 +29,8 @@ namespace Midavo.API.Fact.Client
             _Timeout = TimeSpan.FromSeconds(timeout);
             _Http = new HttpClient(new TimeoutHandler { DefaultTimeout = _Timeout, InnerHandler = new HttpClientHandler() })
             {
-                BaseAddress = new Uri(url),
+                // An address that is no absolute URI is left unset, so each call fails with its error.
+                BaseAddress = Uri.TryCreate(url, UriKind.Absolute, out Uri Address) ? Address : null,
                 Timeout = System.Threading.Timeout.InfiniteTimeSpan
             };
             Auth = new Auth(this);

@@ -292,7 +292,7 @@ namespace FactApi
 
         /// <summary>
         /// Copies the detail lines of Source into Destination, with nothing picked yet; CancelLine
-        /// takes Source away.
+        /// marks Source cancelled (-100).
         /// </summary>
         public ProductionPicking Import(ProductionImport Import)
         {
@@ -302,15 +302,15 @@ namespace FactApi
             foreach (ProductionPickingDetail D in Source.Details)
                 Destination.Details.Add(new ProductionPickingDetail { ID = Guid.NewGuid(), Line = D.Line, Product = D.Product, Request = D.Request, Location = D.Location, Manual = D.Manual });
             if (Import.CancelLine)
-                Pickings.Remove(Source);
+                Source.Picking.Status = (PickingStatusEnum)(-100);
             Destination.Picking.Status = StatusOf(Destination);
             return Destination;
         }
 
         /// <summary>
         /// Takes the sent quantities, volumes and products of the details (a detail it doesn't hold
-        /// is added as a manual line), keeps a history entry for each changed line, works out the
-        /// status and frees the picking.
+        /// is added as a manual line), keeps a history entry for each changed line and the status
+        /// sent, and frees the picking.
         /// </summary>
         public bool SavePickings(List<ProductionPicking> Sent, UserRow User)
         {
@@ -332,7 +332,7 @@ namespace FactApi
                 }
                 Row.Picking.Volumes = S.Picking.Volumes;
                 Row.Picking.Device = S.Picking.Device;
-                Row.Picking.Status = StatusOf(Row);
+                Row.Picking.Status = S.Picking.Status;
                 Row.HeldBy = null;
             }
             return true;

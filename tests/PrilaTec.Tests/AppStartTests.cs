@@ -101,5 +101,45 @@ namespace PrilaTec.Tests
             Tap("Sim");
             Assert.Equal(Database.LAST_VERSION, Database.CurrentVersion);
         }
+
+        [Fact]
+        public void AMistypedAddressShowsTheFailureAndCanBeCorrected()
+        {
+            Navigate("/nav/Settings");
+            var Settings = ViewModel<SettingsViewModel>();
+            try
+            {
+                Run(() =>
+                {
+                    SharedClass.Settings.API.URL = "abc";
+                    Settings.CheckConnectionCommand.Execute();
+                });
+                Assert.False(Settings.APIStatus.IsChecking);
+                Assert.Equal((false, "Desconhecida"), (Settings.APIStatus.Connected, Settings.APIStatus.Version));
+            }
+            finally
+            {
+                SharedClass.Settings.API.URL = _App.Url;
+            }
+            Run(() => Settings.CheckConnectionCommand.Execute());
+            Assert.True(Settings.APIStatus.Connected);
+        }
+
+        [Fact]
+        public void ATimeoutChangedAfterLoginKeepsTheSession()
+        {
+            _App.Login();
+            SharedClass.Settings.API.Timeout = 45;
+            try
+            {
+                Run(() => ViewModel<MainPageViewModel>().NavigateToCommand.Execute("Requests"));
+                Assert.DoesNotContain("Sessão expirada", Shown);
+                Assert.IsType<Views.Requests.List>(Top);
+            }
+            finally
+            {
+                SharedClass.Settings.API.Timeout = 30;
+            }
+        }
     }
 }

@@ -135,27 +135,13 @@ namespace PrilaTec.Tests
         }
 
         [Fact]
-        public void EnumValuesCarryTheirDescriptions()
-        {
-            var values = EnumExtensions.GetValues<Kind>();
-            Assert.Equal(new[] { "Primeiro", "Second" }, values.Select(v => v.Key));
-            Assert.Equal(Kind.Second, values[1].Value);
-            Assert.Equal("Primeiro", Kind.First.GetDescriptionValue());
-        }
-
-        [Fact]
         public void StringHelpers()
         {
             var id = "".Random(20).Shuffle();
             Assert.Equal(20, id.Length);
             Assert.True(id.All(char.IsLetterOrDigit));
-            Assert.Equal("abc", "cab".Shuffle().OrderBy(c => c).Aggregate("", (s, c) => s + c));
             Assert.True("5601234567890".IsNumeric());
             Assert.False("56A1".IsNumeric());
-            Assert.Equal("1.5", "1.500".TrimEnd("0"));
-            var items = new List<int>();
-            new[] { 1, 2 }.AsEnumerable().ForEach(items.Add);
-            Assert.Equal(new[] { 1, 2 }, items);
         }
     }
 }

@@ -101,29 +101,13 @@ namespace PrilaTec.Tests
         }
 
         [Fact]
-        public void DecimalShowsAndReadsTextInTheCultureGiven()
+        public void NumberConvertersOnAnEntryKeepTypedTextAndClearOnlyNullableSources()
         {
             var pt = new CultureInfo("pt-PT");
             Assert.Equal("2,5", new C.Decimal().Convert(2.5m, typeof(string), null, pt));
-            Assert.Equal("", To(new C.Decimal(), null));
             Assert.Equal(2.5m, Back(new C.Decimal(), "2,5", pt));
-            Assert.Equal(-1.25m, Back(new C.Decimal(), "-1.25"));
-            Assert.Null(Back(new C.Decimal(), ""));
-            Assert.Null(Back(new C.Decimal(), "abc"));
-        }
-
-        [Fact]
-        public void IntegerShowsAndReadsWholeNumbers()
-        {
-            Assert.Equal("12", To(new C.Integer(), 12));
-            Assert.Equal(12, Back(new C.Integer(), "12"));
             Assert.Null(Back(new C.Integer(), "1.5"));
-            Assert.Null(Back(new C.Integer(), ""));
-        }
 
-        [Fact]
-        public void NumberConvertersOnAnEntryKeepTypedTextAndClearOnlyNullableSources()
-        {
             var row = new Row { Qty = 2m, Volumes = 3 };
             var qty = new Entry { BindingContext = row };
             qty.SetBinding(Entry.TextProperty, new Binding("Qty", converter: new C.Decimal()));

@@ -58,7 +58,7 @@ namespace PrilaTec.Tests
         /// </summary>
         PickingQuantitiesViewModel OpenQuantities(Guid Product)
         {
-            var Picking = Start("OF20250003-1", First);
+            var Picking = Start("2000000000022", First);
             Run(() => Picking.DefineQuantitiesCommand.Execute(Details(First).Single(d => d.Product == Product)));
             return ViewModel<PickingQuantitiesViewModel>();
         }
@@ -172,6 +172,34 @@ namespace PrilaTec.Tests
         }
 
         [Fact]
+        public void ALineRelatedToANewProductIsSavedWithGravar()
+        {
+            var Picking = Start("OF20250003", First, Second);
+            SharedClass.Settings.Application.Picking.NonExistentProduct = true;
+            try
+            {
+                Run(() => Picking.ReadBarCodeCommand.Execute("5601000000055"));
+                Tap("Adicionar");
+            }
+            finally
+            {
+                SharedClass.Settings.Application.Picking.NonExistentProduct = false;
+            }
+            var Quantities = ViewModel<PickingQuantitiesViewModel>();
+            Assert.DoesNotContain("button: Gravar", Shown);
+
+            Run(() => Quantities.SelectParentCommand.Execute());
+            var Parents = ViewModel<QuantitiesAddParent>();
+            Parents.Items.Single(p => p.PickingID == Second).Selected = true;
+            Run(() => Parents.SaveCommand.Execute());
+            Run(() => Quantities.AddQtdCommand.Execute(Quantities.Items.Single()));
+            Tap("Gravar");
+
+            Assert.Same(Picking, ViewModel<ViewModels.Picking.Picking>());
+            Assert.Equal(1m, Details(Second).Single(d => d.Manual && d.BarCode == "5601000000055").PickingQtd);
+        }
+
+        [Fact]
         public async Task SubstitutesAreListedAddedFromTheProductSearchAndReplaceTheLine()
         {
             var Quantities = OpenQuantities(Tampo);
@@ -248,7 +276,8 @@ namespace PrilaTec.Tests
             var Finish = ViewModel<Finish>();
             foreach (var Row in Finish.Items)
                 Row.Sync = Row.PickingID == Second;
-            Finish.Items.Single(p => p.PickingID == Second).Volumes = 2;
+            var Chosen = Finish.Items.Single(p => p.PickingID == Second);
+            (Chosen.Volumes, Chosen.Status) = (2, PickingStatusEnum.Ready);
             Run(() => Finish.SyncCommand.Execute());
             Tap("OK");
 

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Midavo.API.Fact.Client.Calls;
 using Midavo.API.Fact.Client.Entities;
 using PrilaTec.Classes;
 using Prism.Commands;
@@ -121,7 +122,7 @@ namespace PrilaTec.ViewModels
 
         async Task<string> SearchSubject()
         {
-            return (await SharedClass.SearchSubjects(_dialogService))?.Code;
+            return (await SharedClass.SearchSubjects(_dialogService, new SubjectFind()))?.Code;
         }
     }
 }

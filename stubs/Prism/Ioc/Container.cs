@@ -33,8 +33,6 @@ namespace Prism.Ioc
         /// One TTo, made when first needed, for every TFrom asked for.
         /// </summary>
         void RegisterSingleton<TFrom, TTo>() where TTo : TFrom;
-
-        void RegisterInstance<T>(T instance);
     }
 
     public interface IContainerProvider
@@ -80,11 +78,6 @@ namespace Prism.Ioc
         {
             object instance = null;
             _services[typeof(TFrom)] = () => instance ?? (instance = Build(typeof(TTo), null));
-        }
-
-        public void RegisterInstance<T>(T instance)
-        {
-            _services[typeof(T)] = () => instance;
         }
 
         public object Resolve(Type type)

@@ -40,6 +40,7 @@ namespace PrilaTec.Dialogs.ViewModels
             DetectedBarcodeCommand = new DelegateCommand<List<BarcodeResult>>((e) => DetectedBarcode(e));
 
             CloseCommand = new DelegateCommand(() => Close()).ObservesCanExecute(() => CanNavigate);
+            ToggleTorchCommand = new DelegateCommand(() => TorchStatus = !TorchStatus);
         }
 
         /// <summary>

@@ -126,7 +126,10 @@ namespace PrilaTec.Views.Picking.ViewModels
         public override void OnNavigatedTo(INavigationParameters parameters)
         {
             if (parameters.TryGetValue("NewItens", out List<PickingDetail> NewItens))
+            {
                 NewItens?.ForEach(Items.Add);
+                RaisePropertyChanged(nameof(Items));
+            }
 
             if (parameters.TryGetValue("Substituted", out bool Substituted) && Substituted && parameters.TryGetValue("Item", out PickingDetail Line) && Items.Contains(Line))
                 Items[Items.IndexOf(Line)] = Line;
