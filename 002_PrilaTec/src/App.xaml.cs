@@ -23,13 +23,6 @@ namespace PrilaTec
 {
     public partial class App : PrismApplication
     {
-        /// <summary>
-        /// The base constructor registers the types and then calls OnInitialized.
-        /// </summary>
-        public App()
-        {
-        }
-
         protected override async void OnInitialized()
         {
             InitializeComponent();

@@ -1,7 +1,5 @@
 using System;
-using System.Collections;
 using System.Globalization;
-using System.Linq;
 using Xamarin.Forms;
 
 namespace Midavo.Mobile.Extensions.Converters
@@ -13,7 +11,7 @@ namespace Midavo.Mobile.Extensions.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return !(value is IEnumerable items && items.Cast<object>().Any());
+            return !(bool)new HasElements().Convert(value, targetType, parameter, culture);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -11,9 +11,7 @@ namespace Midavo.Mobile.Extensions.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Null and whitespace-only text are empty, as in IsEmpty.
-            string s = value?.ToString()?.Trim();
-            return !string.IsNullOrEmpty(s);
+            return !(bool)new IsEmpty().Convert(value, targetType, parameter, culture);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
