@@ -142,6 +142,9 @@ namespace Midavo.Extensions
                     // 1234567 divided by 1000000 and rounded to two places gives 1.23, shown as
                     // "1.23M".
                     double Result = Math.Round(Number / pair.Key, 2);
+                    // A result rounded up to a thousand moves to the next suffix, so 999999 shows "1M".
+                    if (Math.Abs(Result) >= 1000 && i < abbrevations.Count - 1)
+                        Result = Math.Round(Number / (pair = abbrevations.ElementAt(i + 1)).Key, 2);
                     double Decimal = Math.Round(Result - Math.Truncate(Result), 2);
                     int decchars = 0;
                     if (Math.Abs(Decimal) > 0)

@@ -51,7 +51,7 @@ namespace Midavo.Extensions
             // its own type.
             XmlSerializer XmlSer = new XmlSerializer(Source.GetType());
 
-            using (var XmlText = new XmlTextWriter(StreamResult, Encoding.GetEncoding("ISO-8859-1")))
+            using (var XmlText = new XmlTextWriter(StreamResult, Encoding.UTF8))
             {
 
                 XmlSer.Serialize(XmlText, Source);
@@ -252,7 +252,7 @@ namespace Midavo.Extensions
         {
             try
             {
-                return obj.GetType().GetProperty(propertyName) != null;
+                return obj.GetType().GetProperties().Any(Property => Property.Name == propertyName);
             }
             catch (Exception)
             {

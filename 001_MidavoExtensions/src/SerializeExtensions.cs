@@ -4,6 +4,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 using System.IO;
+using System.Collections.Concurrent;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 
@@ -169,6 +170,15 @@ namespace Midavo.Extensions
             return Data.ToXML(Encoding, RootAttribute, OmitXmlDeclaration, Indent, EmptyNamespaces, null);
         }
 
+        private static readonly ConcurrentDictionary<Tuple<Type, string>, XmlSerializer> RootSerializers = new ConcurrentDictionary<Tuple<Type, string>, XmlSerializer>();
+
+        private class EncodedStringWriter : StringWriter
+        {
+            private readonly Encoding _Encoding;
+            public EncodedStringWriter(Encoding Encoding) { _Encoding = Encoding; }
+            public override Encoding Encoding => _Encoding;
+        }
+
         /// <summary>
         /// Serializador de objeto tipado em XML
         /// </summary>
@@ -195,7 +205,8 @@ namespace Midavo.Extensions
             // An empty root name keeps the root element from the type or its XmlRoot attribute.
             if (!string.IsNullOrEmpty(RootAttribute))
             {
-                XmlSerialize = new XmlSerializer(typeof(T), new XmlRootAttribute(RootAttribute));
+                // The serializer made for a root name is kept: each one builds an assembly that is never unloaded.
+                XmlSerialize = RootSerializers.GetOrAdd(Tuple.Create(typeof(T), RootAttribute), Key => new XmlSerializer(Key.Item1, new XmlRootAttribute(Key.Item2)));
             }
             else
             {
@@ -209,9 +220,8 @@ namespace Midavo.Extensions
                 XmlDefaultNamespaces = new XmlSerializerNamespaces();
                 XmlDefaultNamespaces.Add("", "");
             }
-            // A StringWriter is UTF-16, so the declaration reads utf-16 whatever Encoding is
-            // given; the setting has no effect on the string produced.
-            using (var XmlSerializerStringWriter = new StringWriter())
+            // The writer reports the given Encoding, so the declaration names it.
+            using (var XmlSerializerStringWriter = new EncodedStringWriter(Encoding))
             {
                 // The writer must be disposed before ToString so that all buffered output reaches
                 // the string.

@@ -119,6 +119,7 @@ namespace PrilaTec.Tests
 
             var Result = await new Client(Server.Url, 1).Companies.All();
 
+            Assert.Equal(ApiException.ErrorType.Timeout, Result.Errors.Single().Type);
             Assert.Equal("10000", Result.Errors.Single().Code);
         }
 

@@ -5,6 +5,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Globalization;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using Midavo.Extensions;
 using Xunit;
@@ -68,10 +69,10 @@ namespace PrilaTec.Tests
         [Fact]
         public void CloneCopiesIntoANewObject()
         {
-            var source = new Sample { Name = "Ação", Qty = 3 };
+            var source = new Sample { Name = "Ação 5€ 木", Qty = 3 };
             var copy = source.Clone();
             Assert.NotSame(source, copy);
-            Assert.Equal("Ação", copy.Name);
+            Assert.Equal("Ação 5€ 木", copy.Name);
             Assert.Equal(3, copy.Qty);
             Assert.Throws<ArgumentException>(() => new Plain().Clone());
         }
@@ -101,9 +102,16 @@ namespace PrilaTec.Tests
         public void XmlRoundTripKeepsValues()
         {
             var xml = new Sample { Name = "b", Qty = 7 }.ToXML();
+            Assert.Contains("encoding=\"utf-8\"", xml);
             var back = xml.FromXML<Sample>();
             Assert.Equal("b", back.Name);
             Assert.Equal(7, back.Qty);
+
+            // A custom root reuses its serializer instead of generating another assembly each call.
+            new Sample().ToXML(Encoding.UTF8, "Item");
+            var assemblies = AppDomain.CurrentDomain.GetAssemblies().Length;
+            Assert.Contains("<Item", new Sample().ToXML(Encoding.UTF8, "Item"));
+            Assert.Equal(assemblies, AppDomain.CurrentDomain.GetAssemblies().Length);
         }
 
         [Fact]

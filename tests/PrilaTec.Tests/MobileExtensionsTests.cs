@@ -30,8 +30,10 @@ namespace PrilaTec.Tests
         public class Row : INotifyPropertyChanged
         {
             decimal? _Qty;
+            DateTime? _When;
             public event PropertyChangedEventHandler PropertyChanged;
             public decimal? Qty { get => _Qty; set => Set(ref _Qty, value); }
+            public DateTime? When { get => _When; set => Set(ref _When, value); }
             public int Volumes { get; set; }
 
             void Set<T>(ref T field, T value, [CallerMemberName] string name = null)
@@ -237,6 +239,11 @@ namespace PrilaTec.Tests
             var spans = label.FormattedText.Spans;
             Assert.Equal(new[] { "1,234", ".", "50" }, spans.Select(s => s.Text));
             Assert.Equal(new[] { 20d, 11d, 11d }, spans.Select(s => s.FontSize));
+
+            format.Text = 12.05m;
+            Assert.Equal(new[] { "12", ".", "05" }, label.FormattedText.Spans.Select(s => s.Text));
+            format.Text = -0.5m;
+            Assert.Equal(new[] { "-0", ".", "50" }, label.FormattedText.Spans.Select(s => s.Text));
         }
 
         [Fact]
@@ -261,6 +268,8 @@ namespace PrilaTec.Tests
             entry.Behaviors.Add(new B.NumbersOnly());
             entry.Text = "12a";
             Assert.Equal("12", entry.Text);
+            entry.Text = "1a2";
+            Assert.Equal("12", entry.Text);
         }
 
         [Fact]
@@ -273,6 +282,38 @@ namespace PrilaTec.Tests
             Assert.Equal(Stage.Ready, picker.SelectedItem);
             picker.SelectedItem = Stage.Closed;
             Assert.Equal(2, picker.SelectedIndex);
+            picker.SelectedItem = null;
+            Assert.Equal(-1, picker.SelectedIndex);
+            Assert.Null(picker.SelectedItem);
+        }
+
+        [Fact]
+        public void DatePickerEntryFollowsABoundNullableDate()
+        {
+            var row = new Row();
+            var picker = new DatePickerEntry { Format = "dd/MM/yyyy" };
+            picker.SetBinding(DatePickerEntry.NullableDateProperty, nameof(Row.When));
+            picker.BindingContext = row;
+            picker.BindingContext = new Row();
+            Assert.Equal("Selecionar...", picker.Format);
+
+            row.When = new DateTime(2026, 3, 4);
+            picker.BindingContext = row;
+            Assert.Equal(new DateTime(2026, 3, 4), picker.Date);
+            Assert.Equal("dd/MM/yyyy", picker.Format);
+            FormsHost.Platform.Loop.Send(_ => row.When = new DateTime(2026, 5, 6), null);
+            Assert.Equal(new DateTime(2026, 5, 6), picker.Date);
+        }
+
+        [Fact]
+        public void HyperlinksPassTheirParameterToCanExecute()
+        {
+            int tapped = 0;
+            var label = new HyperlinkLabel { Command = new Command<int>(n => tapped += n, n => n > 0), CommandParameter = 2 };
+            ((TapGestureRecognizer)label.GestureRecognizers[0]).SendTapped(label);
+            var span = new HyperlinkSpan { Command = label.Command, CommandParameter = 3 };
+            ((TapGestureRecognizer)span.GestureRecognizers[0]).SendTapped(label);
+            Assert.Equal(5, tapped);
         }
     }
 }

@@ -3,11 +3,11 @@ using System;
 namespace Midavo.API.Fact.Client.Exceptions
 {
     /// <summary>
-    /// Code 10000 marks a timeout; its category is Session, not Timeout.
+    /// Code 10000 marks a timeout.
     /// </summary>
     public class TimeoutException : ApiException {
         private const string _ErrorCode = "10000";
-        private const ErrorType _ErrorType = ErrorType.Session;
+        private const ErrorType _ErrorType = ErrorType.Timeout;
 
         public TimeoutException() : base(_ErrorCode, _ErrorType)
         {

@@ -127,7 +127,8 @@ namespace Midavo.Mobile.Extensions.Behaviors
                     fs.Spans.Add(new Span
                     {
                         //convert long value to string with the format type
-                        Text = integerPart.ToString(NewNumericFormatting.FormatType + "0"),
+                        // A value between -1 and 0 has integer part 0, so its sign is written here.
+                        Text = (integerPart == 0 && format.StartsWith("-") ? "-" : "") + integerPart.ToString(NewNumericFormatting.FormatType + "0"),
                         FontSize = NewNumericFormatting.AssociatedObject.FontSize
                     });
                     // The integer span above uses FormatType plus "0", so "N0" turns 1234 into
@@ -146,8 +147,8 @@ namespace Midavo.Mobile.Extensions.Behaviors
                         fs.Spans.Add(new Span
                         {
                             //convert decimal value to string with 0 format             
-                            //pad right zeroes as per decimal value
-                            Text = decimalPart.ToString("F0").PadRight(NewNumericFormatting.DecimalPlaces, '0').Substring(0, NewNumericFormatting.DecimalPlaces),
+                            //pad left the zeroes that the long dropped, so 12.05 keeps "05"
+                            Text = decimalPart.ToString("F0").PadLeft(NewNumericFormatting.DecimalPlaces, '0').Substring(0, NewNumericFormatting.DecimalPlaces),
                             FontSize = (NewNumericFormatting.AssociatedObject.FontSize / 2) + 1
                         });
                     }

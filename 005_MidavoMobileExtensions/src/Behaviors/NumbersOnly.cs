@@ -35,7 +35,8 @@ namespace Midavo.Mobile.Extensions.Behaviors
             if (newValue.Length == 0)
                 newValue = "0";
 
-            ((Entry)sender).Text = isValid ? newValue : newValue.Remove(newValue.Length - 1);
+            // Invalid text keeps only its digits, wherever the typed character was.
+            ((Entry)sender).Text = isValid ? newValue : new string(newValue.Where(char.IsDigit).ToArray());
         }
     }
 }

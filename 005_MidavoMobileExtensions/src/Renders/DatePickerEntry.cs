@@ -12,38 +12,34 @@ namespace Midavo.Mobile.Extensions.Renders
     {
         private string _format;
 
-        /// <summary>
-        /// Several of these properties are registered with StandardEntry as the declaring type, not
-        /// DatePickerEntry.
-        /// </summary>
         public static BindableProperty InputColorProperty = BindableProperty.Create(
             "InputColor",
             typeof(Color),
-            typeof(StandardEntry),
+            typeof(DatePickerEntry),
             Color.Transparent,
             BindingMode.OneWay);
         public static BindableProperty CornerRadiusProperty = BindableProperty.Create(
             "CornerRadius",
             typeof(int),
-            typeof(StandardEntry),
+            typeof(DatePickerEntry),
             0,
             BindingMode.OneWay);
         public static BindableProperty BorderColorProperty = BindableProperty.Create(
             "BorderColor",
             typeof(Color),
-            typeof(StandardEntry),
+            typeof(DatePickerEntry),
             Color.Transparent,
             BindingMode.OneWay);
         public static BindableProperty BorderThicknessProperty = BindableProperty.Create(
             "BorderThickness",
             typeof(int),
-            typeof(StandardEntry),
+            typeof(DatePickerEntry),
             0,
             BindingMode.OneWay);
         public static BindableProperty PaddingProperty = BindableProperty.Create(
             "Padding",
             typeof(Thickness),
-            typeof(StandardEntry),
+            typeof(DatePickerEntry),
             new Thickness(5),
             BindingMode.OneWay);
         public static BindableProperty NullableDateProperty = BindableProperty.Create(
@@ -89,8 +85,6 @@ namespace Midavo.Mobile.Extensions.Renders
                 if(value != NullableDate)
                 {
                     SetValue(NullableDateProperty, value);
-                    // Only a set through this property calls UpdateDate; a binding that writes the
-                    // BindableProperty directly skips it.
                     UpdateDate();
                 }
             }
@@ -160,6 +154,11 @@ namespace Midavo.Mobile.Extensions.Renders
             {
                 NullableDate = Date;
             }
+            // A binding writes the BindableProperty directly, without the setter's UpdateDate.
+            else if (propertyName == NullableDateProperty.PropertyName)
+            {
+                UpdateDate();
+            }
         }
         /// <summary>
         /// While empty, Format holds the placeholder text and the real format is stored in _format
@@ -175,9 +174,9 @@ namespace Midavo.Mobile.Extensions.Renders
             }
             else
             {
-                // Running the empty branch twice in a row saves the placeholder as the format and
-                // loses the original.
-                _format = Format;
+                // The placeholder is never kept as the format, so running this twice keeps the original.
+                if (Format != "Selecionar...")
+                    _format = Format;
                 Format = "Selecionar...";
             }
         }

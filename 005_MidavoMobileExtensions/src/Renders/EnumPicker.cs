@@ -43,11 +43,10 @@ namespace Midavo.Mobile.Extensions.Renders
 
         void OnSelectedIndexChanged(object sender, EventArgs eventArgs)
         {
-            // An out-of-range index, such as -1 for nothing chosen, sets default(T) rather than
-            // null.
+            // An out-of-range index, such as -1 for nothing chosen, sets null.
             if (SelectedIndex < 0 || SelectedIndex > Items.Count - 1)
             {
-                SelectedItem = default(T);
+                SelectedItem = null;
             }
             else
             {
@@ -67,6 +66,11 @@ namespace Midavo.Mobile.Extensions.Renders
                     // the selection.
                     picker.SelectedIndex = picker.Items.IndexOf(value);
                 }
+            }
+            else if (bindable is EnumPicker<T> picker)
+            {
+                // A null value clears the selection.
+                picker.SelectedIndex = -1;
             }
         }
     }

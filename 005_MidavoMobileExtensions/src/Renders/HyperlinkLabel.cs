@@ -43,9 +43,9 @@ namespace Midavo.Mobile.Extensions.Renders
             var tapGestureRecognizer = new TapGestureRecognizer();
             tapGestureRecognizer.Tapped += (s, e) =>
             {
-                // Command is optional. With none bound, or when CanExecute(null) returns false, a
-                // tap does nothing.
-                if (Command != null && Command.CanExecute(null))
+                // Command is optional. With none bound, or when CanExecute(CommandParameter) returns
+                // false, a tap does nothing.
+                if (Command != null && Command.CanExecute(CommandParameter))
                 {
                     Command.Execute(CommandParameter);
                 }

@@ -54,14 +54,14 @@ namespace Midavo.Mobile.Extensions.Renders
         public static BindableProperty SelectAllOnFocusProperty = BindableProperty.Create(
             nameof(SelectAllOnFocus),
             typeof(bool),
-            typeof(bool),
+            typeof(StandardEntry),
             defaultValue: false,
             BindingMode.OneWay);
 
         public static BindableProperty HideKeyboardProperty = BindableProperty.Create(
             nameof(HideKeyboard),
             typeof(bool),
-            typeof(bool),
+            typeof(StandardEntry),
             defaultValue: false,
             BindingMode.OneWay);
 

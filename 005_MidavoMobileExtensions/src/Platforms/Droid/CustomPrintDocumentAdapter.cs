@@ -102,17 +102,16 @@ namespace Midavo.Mobile.Extensions.Platforms.Droid
                     output.Write(buf, 0, bytesRead);
                 }
 
-                // Only reached when the copy completes; on an exception no write callback is made
-                // before the exception propagates.
+                // Only reached when the copy completes; a failure is reported through OnWriteFailed.
                 callback.OnWriteFinished(new PageRange[] { PageRange.AllPages });
             }
             catch (Java.IO.FileNotFoundException ee)
             {
-                throw new Java.IO.FileNotFoundException(ee.Message);
+                callback.OnWriteFailed(ee.Message);
             }
             catch (Exception ex)
             {
-                throw ex;
+                callback.OnWriteFailed(ex.Message);
             }
             finally
             {

@@ -19,6 +19,10 @@ namespace Midavo.Mobile.Extensions.Platforms.Droid
         /// TaskCompletionSource vinculado ao objeto
         /// </summary>
         protected TaskCompletionSource<bool> _tcs;
+        /// <summary>
+        /// Timer de timeout, referenciado para não ser recolhido antes de disparar
+        /// </summary>
+        protected System.Threading.Timer _timer;
         #endregion
 
         #region Constructors
@@ -33,7 +37,7 @@ namespace Midavo.Mobile.Extensions.Platforms.Droid
             // Define o TaskCOmpletionSource a ser usado
             _tcs = tcs;
             // Cria o timer de timeout
-            var timer = new System.Threading.Timer((_) =>
+            _timer = new System.Threading.Timer((_) =>
             {
                 // The timer fires once after one minute (period -1). TrySetException has no effect
                 // if the load already finished or failed.

@@ -14,7 +14,7 @@ namespace Midavo.Mobile.Extensions.Validations.Implementations
         public static BindableProperty ValueToCompareProperty = BindableProperty.Create(
             "ValueToCompare",
             typeof(object),
-            typeof(GreaterThan),
+            typeof(GreaterThanOrEqual),
             default(object),
             BindingMode.OneWay);
 

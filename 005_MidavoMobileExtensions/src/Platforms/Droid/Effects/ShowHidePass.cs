@@ -77,7 +77,7 @@ namespace Midavo.Mobile.Extensions.Platforms.Droid.Effects
             // right edge, toggles the mask.
             if (v is EditText editText)
                 if (e.Action == MotionEventActions.Up)
-                    if (e.RawX >= (editText.Right - editText.GetCompoundDrawables()[2].Bounds.Width()))
+                    if (e.GetX() >= (editText.Width - editText.GetCompoundDrawables()[2].Bounds.Width()))
                     {
                         Drawable icon = null;
                         // A null TransformationMethod means the text is showing now, so the mask
