@@ -69,6 +69,8 @@ namespace PrilaTec.Tests
                 return Dal.GetDetails("PickingID = ?", PickingID).Result;
         }
 
+        static SQLite.SQLiteAsyncConnection Db => Classes.Database.Instance.GetAwaiter().GetResult().Connection;
+
         static Classes.Entities.Picking Stored(Guid PickingID)
         {
             using (var Dal = new DAL())
@@ -145,6 +147,15 @@ namespace PrilaTec.Tests
             Assert.Equal(PickingDetail.StatusEnum.Lacking, Line.Status);
             Assert.Equal(1m, Details(First).Single(d => d.Product == Assento).LackingQtd);
 
+            // Opened again, the switch shows the line lacking and nothing is saved for it.
+            Run(() => Quantities.CloseCommand.Execute());
+            int Writes = Db.ExecuteScalarAsync<int>("SELECT total_changes()").Result;
+            Run(() => ViewModel<ViewModels.Picking.Picking>().DefineQuantitiesCommand.Execute(Details(First).Single(d => d.Product == Assento)));
+            Assert.Contains("switch: on", Shown);
+            Assert.Equal(Writes, Db.ExecuteScalarAsync<int>("SELECT total_changes()").Result);
+            Quantities = ViewModel<PickingQuantitiesViewModel>();
+            Line = Quantities.Items.Single();
+
             FormsHost.Screen.Do("tap " + Regex.Match(Shown, @"\[(\d+)\] switch: on").Groups[1].Value);
             Assert.Null(Line.LackingQtd);
             Run(() => Quantities.CloseCommand.Execute());
@@ -162,6 +173,13 @@ namespace PrilaTec.Tests
             var Parents = ViewModel<QuantitiesAddParent>();
             Assert.DoesNotContain(Parents.Items, p => p.PickingID == First);
             Parents.Items.Single(p => p.PickingID == Second).Selected = true;
+            // A failed write is shown and the screen stays.
+            Db.ExecuteAsync("CREATE TEMP TRIGGER Full BEFORE INSERT ON PickingDetails BEGIN SELECT RAISE(FAIL, 'disco cheio'); END").Wait();
+            try { Run(() => Parents.SaveCommand.Execute()); }
+            finally { Db.ExecuteAsync("DROP TRIGGER Full").Wait(); }
+            Assert.Contains("disco cheio", Shown);
+            Tap("OK");
+            Assert.Same(Parents, ViewModel<QuantitiesAddParent>());
             Run(() => Parents.SaveCommand.Execute());
 
             Assert.Same(Quantities, ViewModel<PickingQuantitiesViewModel>());

@@ -220,6 +220,12 @@ namespace PrilaTec.Tests
             Assert.Equal(PickingStatusEnum.Ready, Stored(Cadeira).Status);
             Assert.Equal(PickingStatusEnum.Pending, Stored(Mesa).Status);
             Assert.Equal(Details(Mesa).Count, Picking.ItemsSummary.Single(p => p.PickingID == Mesa).Details.Count());
+
+            // Reloading the rows as stored, local IDs and all, keeps them.
+            using (var Dal = new DAL())
+                Dal.Reload(Stored(Mesa), Details(Mesa)).Wait();
+            Assert.Equal(Before + 2, Details(Mesa).Count);
+            Assert.Equal(PickingStatusEnum.Pending, Stored(Mesa).Status);
         }
 
         class StatusRow

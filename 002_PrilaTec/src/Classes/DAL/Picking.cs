@@ -190,9 +190,11 @@ namespace PrilaTec.Classes.DAL
         {
             return _Database.Connection.RunInTransactionAsync(t =>
             {
-                // After this delete no stored row matches, so every detail without an ID is
-                // inserted fresh.
+                // After this delete no stored row matches, so local IDs the picking and its
+                // details carry are dropped and every row is inserted fresh.
                 _Remove(Item.PickingID, t);
+                Item.ID = 0;
+                Details?.ForEach(d => d.ID = 0);
                 _Save(Item, Details, t);
             });
         }

@@ -172,10 +172,8 @@ namespace PrilaTec.ViewModels.Picking
                                 // save failed.
                                 using(var loDAL = new PrilaTec.Classes.DAL.Picking())
                                 {
-                                    loNotSyncServices.ForEach(t =>
-                                    {
-                                        loDAL.Remove(t.PickingID);
-                                    });
+                                    foreach (var t in loNotSyncServices)
+                                        await loDAL.Remove(t.PickingID);
                                 }
 
                                 if(SharedClass.Settings.Application.Picking.PrintMaterialList)

@@ -57,7 +57,7 @@ namespace PrilaTec.ViewModels.Picking
                     // the page shows an empty list instead of an alert.
                     if (loResult?.Errors?.FirstOrDefault()?.Type != Midavo.API.Fact.Client.Exceptions.ApiException.ErrorType.Requirement)
                     {
-                        throw new Exception(loResult?.Errors?.FirstOrDefault().Message);
+                        throw new Exception(loResult?.Errors?.FirstOrDefault()?.Message);
                     }
                 }
             }

@@ -144,12 +144,12 @@ namespace PrilaTec.ViewModels.Picking
 
         private async Task RefreshSummary()
         {
+            // Guards against overlapping refreshes when tab changes, OnAppearing and
+            // ForceRefresh fire close together; a call made while one is running is dropped,
+            // not queued, and leaves the running one's flag alone.
+            if (this.IsBusySummary) { return; }
             try
             {
-                // Guards against overlapping refreshes when tab changes, OnAppearing and
-                // ForceRefresh fire close together; a call made while one is running is dropped,
-                // not queued.
-                if (this.IsBusySummary) { return; }
                 this.IsBusySummary = true;
                 List<PrilaTec.Classes.Entities.Picking> lcItensSummary;
                 using (var loDAL = new PrilaTec.Classes.DAL.Picking())
@@ -190,9 +190,10 @@ namespace PrilaTec.ViewModels.Picking
                             Item = await GetNewProduct(BarCode);
                             if (Item != null)
                             {
-                                // The item is added to Items, so a repeat scan of the same barcode
-                                // finds it locally and does not query the catalogue again.
-                                this.Items.Add(Item);
+                                // The item is added to Items (none when the first load failed), so a
+                                // repeat scan of the same barcode finds it locally and does not query
+                                // the catalogue again.
+                                this.Items?.Add(Item);
                             }
                         }
                     }

@@ -36,7 +36,11 @@ namespace PrilaTec.ViewModels.Picking
             // orders.
             IsBusy = true;
             Title = "Relacionar linhas";
-            SaveCommand = new DelegateCommand(async () => await Save());
+            SaveCommand = new DelegateCommand(async () =>
+            {
+                try { await Save(); }
+                catch (Exception e) { await Dialogs.AlertAsync("Não foi possível criar as relações\n\r»" + e.Message, "ERRO"); }
+            });
         }
 
         private async Task<bool> Save()

@@ -109,7 +109,7 @@ namespace PrilaTec.ViewModels.Picking
                 if (r.Status == Midavo.API.Fact.Client.StatusEnum.OK)
                     Items = new ObservableCollection<Midavo.API.Fact.Client.Entities.Product>(r.Return);
                 else if (r?.Errors.FirstOrDefault()?.Type != Midavo.API.Fact.Client.Exceptions.ApiException.ErrorType.ArgumentNotFound)
-                    throw new Exception(r?.Errors.FirstOrDefault().Message);
+                    throw new Exception(r?.Errors.FirstOrDefault()?.Message);
             }
             catch (Exception ex)
             {

@@ -188,8 +188,9 @@ namespace PrilaTec.Views.Picking
             // the first bind, the switch state changes only through the user, and the view model
             // is told through the Toggled handler.
             swMissing.SetBinding(Xamarin.Forms.Switch.IsToggledProperty, new Binding("IsLacking", BindingMode.OneTime));
-            // Subscribed after the OneTime binding is set, so the initial value applied by the
-            // binding is not meant to reach ToggleMissing as a user action.
+            // The binding applies its value when the cell gets its line, after this subscription;
+            // the handler passes over a line already lacking, so that value does not reach
+            // ToggleMissing as a user action.
             swMissing.Toggled += swMissing_Toggled;
             grid.Children.Add(swMissing);
 

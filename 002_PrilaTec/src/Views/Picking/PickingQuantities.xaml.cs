@@ -23,6 +23,9 @@ namespace PrilaTec.Views.Picking
             // Acts only when the switch is bound to a PickingDetail.
             if(((Switch)sender)?.BindingContext is PickingDetail detail) 
             {
+                // Switched on for a line already lacking: the binding showing it, not the user.
+                if (e.Value && detail.IsLacking)
+                    return;
                 // Switching on keeps a LackingQtd that was already entered and only copies
                 // MissingQtd when it is null; switching off clears it to null.
                 if (e.Value)
