@@ -118,8 +118,9 @@ namespace PrilaTec
                 else
                     throw new Exception(Response?.Errors?.FirstOrDefault()?.Message);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await UserDialogs.Instance.AlertAsync(ex.Message, "ERRO");
                 Result = false;
             }
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using FormsHost;
 using PrilaTec.ViewModels;
 using PrilaTec.ViewModels.Packing;
@@ -150,7 +151,9 @@ namespace PrilaTec.Tests
             try
             {
                 SharedClass.Settings.Application.Packing.ClearPhotoOnSync = true;
-                Run(() => Info.SyncImageCommand.Execute(Info.PackingImages.Single()));
+                Match Cloud = Regex.Match(Shown, @"\[(\d+)\] \{f2f1\}\r?\n");
+                Assert.True(Cloud.Success, Shown);
+                Screen.Do("tap " + Cloud.Groups[1].Value);
             }
             finally
             {

@@ -206,13 +206,16 @@ namespace PrilaTec.ViewModels.MaterialRequest
         }
 
         /// <summary>
-        /// Unlike the other commands, Sync does not clear CanNavigate, so it does not block the
-        /// other commands while the request is in flight.
+        /// Like ReadBarCode, Sync clears CanNavigate and sets IsBusy, so no scan or removal changes
+        /// the list while the request is in flight.
         /// </summary>
         async Task Sync()
         {
             try
             {
+                IsBusy = true;
+                CanNavigate = false;
+
                 bool confirm = await this.Dialogs.ConfirmAsync("Deseja sincronizar os dados?", null, "Sim", "Não");
 
                 if (confirm)
@@ -285,6 +288,11 @@ namespace PrilaTec.ViewModels.MaterialRequest
             catch (Exception ex)
             {
                 await this.Dialogs.AlertAsync(ex.Message);
+            }
+            finally
+            {
+                IsBusy = false;
+                CanNavigate = true;
             }
         }
 

@@ -177,11 +177,12 @@ namespace PrilaTec.ViewModels.Packing
                     using (Dialogs.Loading("A carregar informação requisição"))
                     {
 
-                        // Duplicates are looked for only among pending rows. A barcode that was
-                        // already synced can be read again without asking.
+                        // Duplicates are looked for only among pending rows, in _AllRows, as a
+                        // collapsed group holds none. A barcode that was already synced can be read
+                        // again without asking.
                         Grouping<ReadGroup, Entities.Packing> Group = Data.Where(t=>!t.Key.Synced).FirstOrDefault();
                         // Saying "Não" leaves through the finally block, so IsBusy is still reset.
-                        if (Group != null && Group.Any(d => d.BarCode.Equals(BarCode)))
+                        if (this._AllRows.Any(d => !d.Sync && d.BarCode.Equals(BarCode)))
                             if (!await Dialogs.ConfirmAsync("Já existe um packing para este código de barras que não foi sincronizado!\n\r\n\rDeseja adicionar um novo?", null, "Sim", "Não"))
                                 return;
 
@@ -204,7 +205,9 @@ namespace PrilaTec.ViewModels.Packing
                                 Entities.Packing Packing = new Entities.Packing(Result.Return);
                                 await loDAL.Save(Packing);
                                 this._AllRows.Add(Packing);
-                                Group.Add(Packing);
+                                // A collapsed group takes its rows from _AllRows when expanded.
+                                if (Group.Key.Expandaded)
+                                    Group.Add(Packing);
                             }
                         }
                         else

@@ -235,11 +235,13 @@ namespace PrilaTec.ViewModels.Requests
                         // the same collection instance were assigned.
                         ItemsFinished = null;
                         ItemsFinished = new ObservableCollection<ProductsRequests>(result.Return.AsEnumerable());
+                        FinishedReq_Status = "";
                     }
                     else
                     {
                         ItemsPending = null;
                         ItemsPending = new ObservableCollection<ProductsRequests>(result.Return.AsEnumerable());
+                        PendingReq_Status = "";
                     }
                 }
                 else

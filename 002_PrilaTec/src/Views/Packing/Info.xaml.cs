@@ -15,9 +15,16 @@ namespace PrilaTec.Views.Packing
 
 		private async void Button_Clicked(object sender, EventArgs e)
         {  
-            // Returns null when the user cancels the capture; the Title only captions the camera
-            // dialog.
-            var result = await MediaPicker.CapturePhotoAsync(new MediaPickerOptions { Title = "Foto do Produto" });
+            try
+            {
+                // Returns null when the user cancels the capture; the Title only captions the camera
+                // dialog. A refused permission or a device without a camera throws, shown here.
+                var result = await MediaPicker.CapturePhotoAsync(new MediaPickerOptions { Title = "Foto do Produto" });
+            }
+            catch (Exception ex)
+            {
+                await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(ex.Message);
+            }
         }
     }
 }
