@@ -85,7 +85,6 @@ namespace Midavo.Mobile.Extensions.Renders
                 if(value != NullableDate)
                 {
                     SetValue(NullableDateProperty, value);
-                    UpdateDate();
                 }
             }
         } 
@@ -154,7 +153,7 @@ namespace Midavo.Mobile.Extensions.Renders
             {
                 NullableDate = Date;
             }
-            // A binding writes the BindableProperty directly, without the setter's UpdateDate.
+            // Any NullableDate change, through the setter or a binding, updates Date and Format.
             else if (propertyName == NullableDateProperty.PropertyName)
             {
                 UpdateDate();
