@@ -36,10 +36,10 @@ namespace Midavo.API.Fact.Client
                 this.Code = "9".PadLeft(5, '9');
                 this.Message = e.Message;
                 // API exceptions keep their own Type and Code over those defaults.
-                if (e is ApiException)
+                if (e is ApiException apiException)
                 {
-                    this.Type = (e as ApiException).Type;
-                    this.Code = (e as ApiException).Code;
+                    this.Type = apiException.Type;
+                    this.Code = apiException.Code;
                 }
             }
         }
