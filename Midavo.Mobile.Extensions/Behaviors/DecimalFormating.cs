@@ -89,7 +89,7 @@ namespace Midavo.Mobile.Extensions.Behaviors
                     // DecimalPlaces reaches the format only through NumberDecimalDigits. The new
                     // NumberFormatInfo ignores device culture, so 1234.5 with "N" and 2 gives
                     // "1,234.50".
-                    NewNumericFormatting.AssociatedObject.Text = ((decimal)NewNumericFormatting.Text).ToString(NewNumericFormatting.FormatType, new NumberFormatInfo() { NumberDecimalDigits = NewNumericFormatting.DecimalPlaces });
+                    NewNumericFormatting.AssociatedObject.Text = NewNumericFormatting.Text.ToString(NewNumericFormatting.FormatType, new NumberFormatInfo() { NumberDecimalDigits = NewNumericFormatting.DecimalPlaces });
                 }
                 else
                 {
@@ -97,7 +97,7 @@ namespace Midavo.Mobile.Extensions.Behaviors
                     int decimalValue = NewNumericFormatting.DecimalPlaces <= 0 ? 0 : NewNumericFormatting.DecimalPlaces;
 
                     //convert the value to string with the desired decimal places
-                    var format = ((decimal)NewNumericFormatting.Text).ToString("F", new NumberFormatInfo() { NumberDecimalDigits = decimalValue });
+                    var format = NewNumericFormatting.Text.ToString("F", new NumberFormatInfo() { NumberDecimalDigits = decimalValue });
 
                     //after converting the value to string then we get integer and decimal both part
                     //pick the integer part and convert it to long 
