@@ -48,7 +48,7 @@ namespace Midavo.Mobile.Extensions.Platforms.Droid.Services
         /// <summary>
         /// Informa se a versão do Android suporta o serviço de impressão
         /// </summary>
-        public bool AllowPrint => (int)Android.OS.Build.VERSION.SdkInt >= (int)Android.OS.BuildVersionCodes.Kitkat;
+        public bool AllowPrint => Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Kitkat;
         #endregion
 
         #region Methods
@@ -105,7 +105,7 @@ namespace Midavo.Mobile.Extensions.Platforms.Droid.Services
                 else
                 {
                     // Dispara a exceção específica
-                    throw new System.NotSupportedException($"A versão mínima do android é {(Android.OS.BuildVersionCodes)(int)Android.OS.BuildVersionCodes.Kitkat}");
+                    throw new System.NotSupportedException($"A versão mínima do android é {Android.OS.BuildVersionCodes.Kitkat}");
                 }
             }
             // Retorna a Task concluída
