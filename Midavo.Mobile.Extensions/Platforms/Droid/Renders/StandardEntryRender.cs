@@ -47,11 +47,11 @@ namespace Midavo.Mobile.Extensions.Platforms.Droid.Renders
         protected override FormsEditText CreateNativeControl()
         {
             // Recupera o objeto nativo para customizar
-            var handleGradientDrawable = base.CreateNativeControl();
+            var control = base.CreateNativeControl();
             // Realiza o update do controle
-            UpdateControl(handleGradientDrawable);
+            UpdateControl(control);
             // Retorna o texto customizado
-            return handleGradientDrawable;
+            return control;
         }
         /// <inheritdoc />
         /// <summary>
