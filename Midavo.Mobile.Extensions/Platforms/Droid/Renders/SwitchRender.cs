@@ -1,7 +1,7 @@
 using Android.Content;
 using Android.Widget;
 using Xamarin.Forms.Platform.Android;
-using XFPlatform = Xamarin.Forms.Switch;
+using XFSwitch = Xamarin.Forms.Switch;
 
 namespace Midavo.Mobile.Extensions.Platforms.Droid.Renders
 {
@@ -34,7 +34,7 @@ namespace Midavo.Mobile.Extensions.Platforms.Droid.Renders
         /// This method is called when the custom renderer is created, so you create and connect to the new Android view.
         /// </summary>
         /// <param name="e"></param>
-        protected override void OnElementChanged(ElementChangedEventArgs<XFPlatform> e)
+        protected override void OnElementChanged(ElementChangedEventArgs<XFSwitch> e)
         {
             //Chamando o evento no construtor base
             base.OnElementChanged(e);
