@@ -28,9 +28,9 @@ namespace PrilaTec.Dialogs
             Resources = new ResourceDictionary();
             Resources.Add("NegateBoolean", negateBoolean);
 
-            SetValue(DialogLayout.RelativeWidthRequestProperty, (double?)0.95);
-            SetValue(DialogLayout.RelativeHeightRequestProperty, (double?)0.95);
-            SetValue(DialogLayout.CloseOnBackgroundTappedProperty, (bool?)false);
+            SetValue(DialogLayout.RelativeWidthRequestProperty, 0.95);
+            SetValue(DialogLayout.RelativeHeightRequestProperty, 0.95);
+            SetValue(DialogLayout.CloseOnBackgroundTappedProperty, false);
             CornerRadius = 10f;
             HasShadow = false;
             Padding = new Thickness(8);
