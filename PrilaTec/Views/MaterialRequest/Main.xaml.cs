@@ -17,9 +17,9 @@ namespace PrilaTec.Views.MaterialRequest
 
         void BarCodeInput_Completed(object sender, System.EventArgs e)
         {
-            ((Entry)BarCodeInput)?.ReturnCommand?.Execute(((Entry)BarCodeInput).Text);
-            ((Entry)BarCodeInput).Text = "";
-            ((Entry)BarCodeInput).Focus();
+            BarCodeInput?.ReturnCommand?.Execute(BarCodeInput.Text);
+            BarCodeInput.Text = "";
+            BarCodeInput.Focus();
         }
 
         /// <summary>
@@ -37,11 +37,11 @@ namespace PrilaTec.Views.MaterialRequest
                 // Completed path as typed input; otherwise focus goes to the entry for a reader.
                 if (SharedClass.Settings.Application.UserCameraToScan)
                 {
-                    ((Entry)BarCodeInput).Text = await SharedClass.ReadBarCode(_dialogService);
-                    ((Entry)BarCodeInput).SendCompleted();
+                    BarCodeInput.Text = await SharedClass.ReadBarCode(_dialogService);
+                    BarCodeInput.SendCompleted();
                 }
                 else
-                    ((Entry)BarCodeInput).Focus();
+                    BarCodeInput.Focus();
             }
             finally
             {

@@ -19,7 +19,7 @@ namespace PrilaTec.Views.Packing
             {
                 // Returns null when the user cancels the capture; the Title only captions the camera
                 // dialog. A refused permission or a device without a camera throws, shown here.
-                var result = await MediaPicker.CapturePhotoAsync(new MediaPickerOptions { Title = "Foto do Produto" });
+                await MediaPicker.CapturePhotoAsync(new MediaPickerOptions { Title = "Foto do Produto" });
             }
             catch (Exception ex)
             {

@@ -12,7 +12,6 @@ namespace PrilaTec.Views.Packing
 {
     public partial class Read : ContentPage
     {
-        private Read pgPackingRead;
         private StandardEntry BarCodeInput;
         private Xamarin.Forms.CollectionView cvData;
 
@@ -30,7 +29,6 @@ namespace PrilaTec.Views.Packing
                 { "LessThan", new LessThan() }
             };
 
-            pgPackingRead = this;
             StyleId = "pgPackingRead";
             SetBinding(Page.TitleProperty, new Binding("Title"));
             BackgroundColor = (Color)Application.Current.Resources["AppBackground"];
@@ -44,8 +42,7 @@ namespace PrilaTec.Views.Packing
                 ReturnType = ReturnType.Search,
                 HorizontalOptions = LayoutOptions.FillAndExpand
             };
-            Classes.Settings settings = SharedClass.Settings;
-            BarCodeInput.SetBinding(StandardEntry.HideKeyboardProperty, new Binding("Application.HideKeyboard", source: settings));
+            BarCodeInput.SetBinding(StandardEntry.HideKeyboardProperty, new Binding("Application.HideKeyboard", source: SharedClass.Settings));
             BarCodeInput.SetValue(StandardEntry.InputColorProperty, Color.Transparent);
             BarCodeInput.SetBinding(VisualElement.IsEnabledProperty, new Binding("IsBusy", converter: negateBoolean));
             BarCodeInput.SetBinding(Entry.ReturnCommandProperty, new Binding("ReadBarCodeCommand"));
