@@ -93,7 +93,7 @@ namespace PrilaTec.ViewModels
             {
                 // Validation and API failures all arrive here as exception messages and are shown
                 // to the user in one alert.
-                await Dialogs.AlertAsync(ex.Message.ToString(), "ERRO");
+                await Dialogs.AlertAsync(ex.Message, "ERRO");
             }
             finally
             {

@@ -121,7 +121,7 @@ namespace PrilaTec.ViewModels.Requests
                 if (!confirm)
                     return;
 
-                using (var load = Dialogs.Loading(string.Format("A gravar requisição")))
+                using (var load = Dialogs.Loading("A gravar requisição"))
                 {
                     var result = await SharedClass.APIService.ProductsRequests.Remove(SharedClass.Session.Company.Code, Request.ID);
 
