@@ -145,18 +145,18 @@ namespace PrilaTec.ViewModels.Packing
         {
             using (PrilaTec.Classes.DAL.Packing loDAL = new PrilaTec.Classes.DAL.Packing())
             {
-                List<PrilaTec.Classes.Entities.Packing> _Data = await loDAL.GetPacking(this.SelectedDate.Date);
+                List<PrilaTec.Classes.Entities.Packing> loData = await loDAL.GetPacking(this.SelectedDate.Date);
 
-                this._AllRows = _Data;
+                this._AllRows = loData;
 
                 this.Data = new ObservableCollection<PrilaTec.Classes.Entities.Grouping<ReadGroup, PrilaTec.Classes.Entities.Packing>>();
 
                 // Pending rows open expanded and filled. Synced rows start collapsed and are
                 // loaded only on demand.
-                if (_Data.Any(t => !t.Sync))
-                    this.Data.Add(new PrilaTec.Classes.Entities.Grouping<ReadGroup, PrilaTec.Classes.Entities.Packing>(new ReadGroup(Synced: false, Expandaded: true), _Data.Where(t => !t.Sync)));
+                if (loData.Any(t => !t.Sync))
+                    this.Data.Add(new PrilaTec.Classes.Entities.Grouping<ReadGroup, PrilaTec.Classes.Entities.Packing>(new ReadGroup(Synced: false, Expandaded: true), loData.Where(t => !t.Sync)));
 
-                if (_Data.Any(t => t.Sync))
+                if (loData.Any(t => t.Sync))
                     this.Data.Add(new PrilaTec.Classes.Entities.Grouping<ReadGroup, PrilaTec.Classes.Entities.Packing>(new ReadGroup(Synced: true, Expandaded: false), new List<PrilaTec.Classes.Entities.Packing>()));
 
                 this.ToSync = _AllRows.Count(t => !t.Sync && t.PackingQtd.HasValue);
