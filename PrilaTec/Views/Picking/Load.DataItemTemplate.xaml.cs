@@ -26,13 +26,13 @@ namespace PrilaTec.Views.Picking
                 // The shadow is built through its markup extension and resolved with a null
                 // service provider, as XAML would do.
                 var shadow = new ShadowMarkupExtension { Offset = new Point(1, 1) };
-                shadow.SetValue(ShadowMarkupExtension.ColorProperty, new Color(1, 0, 0, 1));
+                shadow.SetValue(ShadowMarkupExtension.ColorProperty, Color.Red);
 
                 var card = new PancakeView
                 {
                     BackgroundColor = Color.White,
                     Margin = new Thickness(10),
-                    Shadow = ((IMarkupExtension<DropShadow>)shadow).ProvideValue(null),
+                    Shadow = shadow.ProvideValue(null),
                     CornerRadius = new CornerRadius(10),
                     VerticalOptions = LayoutOptions.FillAndExpand
                 };
