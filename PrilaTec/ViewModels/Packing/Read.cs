@@ -95,7 +95,7 @@ namespace PrilaTec.ViewModels.Packing
             if (Group == null)
                 return;
 
-            // The synced group starts empty and collapsed (line 141) and is only filled from
+            // The synced group starts empty and collapsed (RefreshData) and is only filled from
             // _AllRows when expanded. Collapsing clears the group but not _AllRows, so expanding
             // again rebuilds it without duplicates.
             Group.Key.Expandaded = !Group.Key.Expandaded;
@@ -243,10 +243,10 @@ namespace PrilaTec.ViewModels.Packing
                         using (var Dialog = Dialogs.Loading("A enviar packing"))
                         using (PrilaTec.Classes.DAL.Packing loDAL = new PrilaTec.Classes.DAL.Packing())
                         {
-                            // Images are read before the rows are marked, but they are filtered at
-                            // line 268 after marking. So photos of rows synced just now go out in
-                            // the same run, because their SyncID, needed by SyncImage, is set at
-                            // line 245.
+                            // Images are read before the rows are marked, but they are filtered in
+                            // the image loop after marking. So photos of rows synced just now go out in
+                            // the same run, because their SyncID, needed by SyncImage, is set in
+                            // the row loop.
                             List<PackingImages> _Images = await loDAL.GetImages2Sync();
 
                             List<string> lErrors = new List<string>();
@@ -325,7 +325,7 @@ namespace PrilaTec.ViewModels.Packing
 
                         // Rows are picked by SessionID before RefreshData replaces _AllRows and
                         // before the ID is renewed, so the result dialog lists only the rows
-                        // stamped in this run. Moving this below line 284 would always give an
+                        // stamped in this run. Moving this below RefreshData would always give an
                         // empty list.
                         SharedClass.ShowDialogAsync<bool>(_dialogService, "Packing.SyncResult", new DialogParameters { { "Rows", this._AllRows.Where(s => s.SessionID.Equals(SessionID)).ToList() } });
 

@@ -83,8 +83,6 @@ namespace PrilaTec.ViewModels.Picking
 
                             foreach (var loModel in loNotSyncServices)
                             {
-                                loModel.Volumes = loModel.Volumes;
-
                                 loData.Add(new ProductionPicking()
                                 {
                                     Picking = new Midavo.API.Fact.Client.Entities.Picking()
