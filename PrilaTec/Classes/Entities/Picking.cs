@@ -126,7 +126,7 @@ namespace PrilaTec.Classes.Entities
         #endregion
     }
 
-    #region Pickingw2pick
+    #region Picking2Pick
 
     /// <summary>
     /// Component line to pick, not mapped to a table here. Its status is derived from the
